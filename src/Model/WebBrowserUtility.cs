@@ -1,0 +1,109 @@
+using System;
+using System.Windows;
+using System.Windows.Controls;
+using Evritra.TVT.Core.Logging;
+
+namespace Evritra.SimpleTapAddOns.FlickrNS.Model
+{
+    /// <summary>
+    /// WebBrowserUtility to set and get bind source.
+    /// </summary>
+    public static class WebBrowserUtility
+    {
+        /// <summary>
+        /// An attached property lets a binding supply an HTML string. It is shown through
+        /// NavigateToString, which a plain binding cannot call. With a default of null, the
+        /// callback first fires when a value is set.
+        /// </summary>
+        public static readonly DependencyProperty BindableSourceProperty =
+      DependencyProperty.RegisterAttached("BindableSource", typeof(string), typeof(WebBrowserUtility), new UIPropertyMetadata(null, BindableSourcePropertyChanged));
+
+        public const string BindableString = "BindableSource";
+        public const string SpaceChar = " ";
+        public const string BrowserNull = "Web Browser is null";
+        public const string BindSourceMethod= "BindableSourcePropertyChanged";
+
+        /// <summary>
+        /// To get bind source.
+        /// </summary>
+        /// <param name="obj">Object to get the bind source</param>
+        /// <returns>Returns bindable source</returns>
+        public static string GetBindableSource(DependencyObject obj)
+        {
+            // Reading fails on a null object, and then the caller gets an empty string.
+            string bind = string.Empty;
+            try
+            {
+                bind = (string)obj.GetValue(BindableSourceProperty);
+            }
+            catch (Exception ex)
+            {
+                CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)ex);
+                bind = string.Empty;
+            }
+            return bind;
+        }
+
+        /// <summary>
+        /// To set bind source.
+        /// </summary>
+        /// <param name="obj">Object to get the bind source</param>
+        /// <param name="value">set bindable source</param>
+        public static void SetBindableSource(DependencyObject obj, string value)
+        {
+            try
+            {
+                // Errors are logged and not rethrown, so a failed set leaves the old value in
+                // place.
+                obj.SetValue(BindableSourceProperty, value);
+            }
+            catch (Exception ex)
+            {
+                CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)ex);
+            }
+        }
+
+        /// <summary>
+        /// This method is called upon changes on the bind source.
+        /// </summary>
+        /// <param name="o">Object to the set bind source property.</param>
+        /// <param name="e">Users set value. </param>
+        public static void BindableSourcePropertyChanged(DependencyObject o, DependencyPropertyChangedEventArgs e)
+        {
+            try
+            {
+                  // This is the Web Browser we're binding sources to
+                WebBrowser browser = o as WebBrowser;
+                if (browser != null)
+                {
+                    // Null, empty and non-string values all fall through to the blank page.
+                    string tempString = e.NewValue as string;
+                    // Null and empty are not passed on. A single space is navigated to instead,
+                    // which clears the page.
+                    if (tempString != null && tempString != string.Empty)
+                    {
+                        // if the new value for the source property is something, set it
+                        browser.NavigateToString(tempString);
+                    }
+                    else
+                    {
+                        // Value is null, clear the browser
+                        browser.NavigateToString(SpaceChar);
+                    }
+                }
+                else
+                {
+                    // A target that is not a WebBrowser is logged with a null exception, and its
+                    // value is left unused.
+                    CLog.writeException(BrowserNull, BindSourceMethod, (Exception) null);
+                }
+            }
+            catch (Exception ex)
+            {
+                // A navigation failure is only logged, so the browser keeps whatever it showed
+                // before.
+                CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)ex);
+            }
+        }
+    }
+}

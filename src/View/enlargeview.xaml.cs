@@ -1,0 +1,63 @@
+namespace Evritra.SimpleTapAddOns.FlickrNS.View
+{
+    using System;
+    using System.Windows;
+    using System.Runtime.InteropServices;
+
+    /// <summary>Interaction logic for EnlargeView.xaml</summary>
+    public partial class EnlargeView : System.Windows.Controls.UserControl
+    {
+        private sealed class AnchorExture
+        {
+            public mshtml.HTMLAnchorElement anchor;
+            public bool bm()
+            {
+                string url = anchor.href;
+                anchor.target = "self";
+                return true;
+            }
+        }
+
+        /// <summary>Initializes a new instance of the <see cref="EnlargeView"/> class.</summary>
+        public EnlargeView()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Marking the request as processed keeps the browser control from opening a separate
+        /// window for a link.
+        /// </summary>
+        private void wbEvents_NewWindow(string URL, int Flags, string TargetFrameName, ref object PostData, string Headers, ref bool Processed)
+        {
+            try
+            {
+                Processed = true;
+            }
+            catch (Exception ex)
+            {
+                Evritra.TVT.Core.Logging.CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex, 0, null, null);
+            }
+        }
+
+        private void UserControl_Unloaded(object sender, RoutedEventArgs e)
+        {
+            // Disposing here releases the native browser when the view leaves the tree. The same
+            // instance cannot show content again if it is loaded later.
+            this.wbDescription.Dispose();
+        }
+
+        /// <summary>
+        /// COM IServiceProvider declared locally. QueryService returns the requested service
+        /// interface as an IUnknown object.
+        /// </summary>
+        [ComImport, Guid("6d5140c1-7436-11ce-8034-00aa006009fa"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+        internal interface IServiceProvider
+        {
+            [return: MarshalAs(UnmanagedType.IUnknown)]
+            object QueryService(ref Guid guidService, ref Guid riid);
+        }
+
+        private readonly static Guid SID_SWebBrowserApp = new Guid("0002DF05-0000-0000-C000-000000000046");
+    }
+}
