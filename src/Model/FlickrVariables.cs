@@ -15,40 +15,40 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
         /// <summary>
         /// Flickr API URL 
         /// </summary>
-        public const string FlickrAPIURL = "https://api.flickr.com/services/rest/?api_key=";
+        public static string FlickrAPIURL = "https://api.flickr.com/services/rest/?api_key=";
 
         /// <summary>
         /// Flickr Photo Upload URL
         /// </summary>
-        public const string FlickrUploadURL = "https://api.flickr.com/services/upload/";
+        public static string FlickrUploadURL = "https://api.flickr.com/services/upload/";
 
         /// <summary>
         /// Flickr URL
         /// </summary>
-        public const string FlickrURL = "http://www.flickr.com";
+        public static string FlickrURL = "http://www.flickr.com";
         /// <summary>
         /// Flick API Request URL
         /// </summary>
-        public const string FrobURL = "https://secure.flickr.com/services/rest?api_key=";
+        public static string FrobURL = "https://secure.flickr.com/services/rest?api_key=";
 
         /// <summary>
         /// while an user 're-authenticates AddOn with different user
         /// </summary>
-        public const string FlickrNewlyAuthURL = "http://www.flickr.com/?fy=1";
+        public static string FlickrNewlyAuthURL = "http://www.flickr.com/?fy=1";
 
         /// <summary>
         /// For Logout
         /// </summary>
-        public const string FlickrLogoutURL = "http://www.flickr.com/logout.gne?y=1";
+        public static string FlickrLogoutURL = "http://www.flickr.com/logout.gne?y=1";
 
         /// <summary>
         /// For Logout
         /// </summary>
-        public const string FlickrConfirmLogoutURL = "http://www.flickr.com/logout_ok.gne?y=1";
+        public static string FlickrConfirmLogoutURL = "http://www.flickr.com/logout_ok.gne?y=1";
 
-        public const string AfterLoginURL = "http://www.flickr.com/services/auth/";
+        public static string AfterLoginURL = "http://www.flickr.com/services/auth/";
 
-        public const string BuddyIconURl = "http://www.flickr.com/images/buddyicon.jpg";
+        public static string BuddyIconURl = "http://www.flickr.com/images/buddyicon.jpg";
         #endregion
 
         #region String Keys

@@ -204,7 +204,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
                 string Boundary = DoubleHiphenString + Bn;
                 string EndBoundary = DoubleHiphenString + Bn + DoubleHiphenString;
 
-                HttpWebRequest objRequest = (HttpWebRequest)HttpWebRequest.Create("https://api.flickr.com/services/upload/");
+                HttpWebRequest objRequest = (HttpWebRequest)HttpWebRequest.Create(FlickrVariables.FlickrUploadURL);
                 objRequest.ContentType = MultipartBoundary + Bn;
                 StringBuilder objBuilder = new StringBuilder();
 

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
 using Evritra.TVT.Core.Logging;
@@ -61,6 +62,37 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
             {
                 CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)ex);
             }
+        }
+
+        /// <summary>
+        /// Replaces the browser's own error page (its document holds one of the NetFailure
+        /// markers) with the NetConnectionMsg text.
+        /// </summary>
+        /// <param name="browser">The browser whose page has loaded.</param>
+        /// <returns>true when the page had failed</returns>
+        public static bool ShowNetFailure(WebBrowser browser)
+        {
+            bool failed = false;
+            try
+            {
+                // The document is a COM object; its HTML is read through IDispatch.
+                object document = browser.Document;
+                object root = document == null ? null : document.GetType().InvokeMember("documentElement", BindingFlags.GetProperty, null, document, null);
+                string html = root == null ? string.Empty : root.GetType().InvokeMember("outerHTML", BindingFlags.GetProperty, null, root, null) as string;
+
+                if (html != null && (html.Contains(FlickrVariables.NetFailureCancel) || html.Contains(FlickrVariables.NetFailureConnection) ||
+                    html.Contains(FlickrVariables.NetFailureError)))
+                {
+                    failed = true;
+                    browser.NavigateToString(FlickrVariables.HtmlStartString +
+                        new FlickrAPI().RetrieveCultureInfo(FlickrVariables.NetConnectionString) + FlickrVariables.HtmlEndString);
+                }
+            }
+            catch (Exception ex)
+            {
+                CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)ex);
+            }
+            return failed;
         }
 
         /// <summary>

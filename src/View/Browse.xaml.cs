@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using System.Reflection;
 using System.Windows.Navigation;
 using Evritra.TVT.Core.Logging;
+using Evritra.SimpleTapAddOns.FlickrNS.Model;
 
 
 
@@ -67,7 +68,7 @@ InterfaceType(ComInterfaceType.InterfaceIsIUnknown)
         {
             try
             {
-            myBrowser.Navigate(new Uri("http://www.flickr.com"));
+            myBrowser.Navigate(new Uri(FlickrVariables.FlickrURL));
 
             }
             catch (Exception exp)
@@ -130,6 +131,22 @@ InterfaceType(ComInterfaceType.InterfaceIsIUnknown)
                 CLog.writeException(exp.Message, exp.TargetSite.ToString(), exp, 0, null, null);
             }
         
+        }
+
+        /// <summary>
+        /// Shows the connection message in place of the browser's error page.
+        /// </summary>
+        private void myBrowser_LoadCompleted(object sender, NavigationEventArgs e)
+        {
+            try
+            {
+                WebBrowserUtility.ShowNetFailure(myBrowser);
+            }
+            catch (Exception exp)
+            {
+
+                CLog.writeException(exp.Message, exp.TargetSite.ToString(), exp, 0, null, null);
+            }
         }
 
         /// <summary>

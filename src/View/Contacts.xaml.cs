@@ -3,7 +3,6 @@ using Evritra.SimpleTapAddOns.FlickrNS.ViewModel;
 using Evritra.TVT.Core.Logging;
 using Evritra.SimpleTapAddOns.FlickrNS.Model;
 using Evritra.SimpleTapAddOns.FlickrNS.Command;
-using Evritra.SimpleTapAddOns.FlickrNS.Utilities;
 
 namespace Evritra.SimpleTapAddOns.FlickrNS.View
 {

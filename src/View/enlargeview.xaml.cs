@@ -2,7 +2,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
 {
     using System;
     using System.Windows;
+    using System.Reflection;
     using System.Runtime.InteropServices;
+    using Evritra.SimpleTapAddOns.FlickrNS.Model;
 
     /// <summary>Interaction logic for EnlargeView.xaml</summary>
     public partial class EnlargeView : System.Windows.Controls.UserControl
@@ -33,6 +35,26 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
             try
             {
                 Processed = true;
+            }
+            catch (Exception ex)
+            {
+                Evritra.TVT.Core.Logging.CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex, 0, null, null);
+            }
+        }
+
+        /// <summary>
+        /// Shows the description in the tile's colours.
+        /// </summary>
+        private void wbDescription_LoadCompleted(object sender, System.Windows.Navigation.NavigationEventArgs e)
+        {
+            try
+            {
+                object document = this.wbDescription.Document;
+                if (document != null)
+                {
+                    document.GetType().InvokeMember("bgColor", BindingFlags.SetProperty, null, document, new object[] { FlickrVariables.EnlargeBrowserBgColor });
+                    document.GetType().InvokeMember("fgColor", BindingFlags.SetProperty, null, document, new object[] { FlickrVariables.EnlargeBrowserFgColor });
+                }
             }
             catch (Exception ex)
             {

@@ -7,7 +7,6 @@ using System.Windows.Navigation;
 using Evritra.SimpleTapAddOns.FlickrNS.ViewModel;
 using Evritra.SimpleTapAddOns.FlickrNS.Model;
 using System.Xml.Linq;
-using Evritra.SimpleTapAddOns.Manager;
 using Evritra.TVT.Core.Logging;
 using System.Runtime.InteropServices;
 using mshtml;
@@ -86,7 +85,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
         {
             try
             {
-                myBrowser.Navigate(new Uri("http://www.flickr.com/logout.gne?y=1"));
+                myBrowser.Navigate(new Uri(FlickrVariables.FlickrLogoutURL));
             }
             catch (Exception ex)
             {
@@ -99,7 +98,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
             {
                 // The frob request is signed by hashing the secret followed by each parameter name
                 // and value, sorted by name. Here that is api_key and then method.
-                string url1 = "https://secure.flickr.com/services/rest?api_key=";
+                string url1 = FlickrVariables.FrobURL;
 
                 // This string must list exactly the parameters sent in the URL below, in the same
                 // order, or the signature will not match.
@@ -176,6 +175,57 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
             }
         }
         /// <summary>
+        /// The end of sign-in and sign-out: the page that has loaded decides.
+        /// </summary>
+        /// <param name="sender"></param>
+        /// <param name="e"></param>
+        private void myBrowser_LoadCompleted(object sender, NavigationEventArgs e)
+        {
+            try
+            {
+                AggregateTileBaseViewModel viewModel = this.DataContext as AggregateTileBaseViewModel;
+                string page = e.Uri == null ? string.Empty : e.Uri.ToString();
+
+                if (page == FlickrVariables.AfterLoginURL)
+                {
+                    // The user approved the tile: the frob is traded for a token.
+                    objApi.GetAuthToken(false);
+                    if (FlickrVariables.Token != string.Empty && viewModel != null)
+                    {
+                        FlickrVariables.FlickrAuthURL = FlickrVariables.FlickrGenralAuthURL;
+                        viewModel.SetIsEnabled();
+                        viewModel.DelegateCommand.Execute(PhotoVMString);
+                    }
+                }
+                else if (page == FlickrVariables.FlickrConfirmLogoutURL)
+                {
+                    // Signed out: forget the user and start a new sign-in.
+                    FlickrVariables.Token = string.Empty;
+                    FlickrVariables.Nsid = string.Empty;
+                    FlickrVariables.Username = string.Empty;
+                    FlickrVariables.Fullname = string.Empty;
+                    FlickrVariables.Permissions = string.Empty;
+                    FlickrVariables.Logout = false;
+                    FlickrVariables.FlickrAuthURL = FlickrVariables.FlickrForceAuthURL;
+                    if (viewModel != null)
+                    {
+                        viewModel.SetIsDisabled();
+                    }
+                    GetFrob();
+                }
+                else
+                {
+                    WebBrowserUtility.ShowNetFailure(myBrowser);
+                }
+                // Ends the wait cursor set in the constructor.
+                Mouse.SetCursor(Cursors.Arrow);
+            }
+            catch (Exception ex)
+            {
+                CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex);
+            }
+        }
+        /// <summary>
         /// Hides the script errors in webbrowser control. 
         /// </summary>
         /// <param name="wb"></param>
@@ -233,9 +283,8 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
         {
             try
             {
-                // Only this one exact URL is redirected. The literal is already lowercase, so
-                // calling ToLower has no effect.
-                if (e.Uri.ToString() == "http://www.flickr.com/?fy=1".ToLower())
+                // Only this one exact URL is redirected.
+                if (e.Uri.ToString() == FlickrVariables.FlickrNewlyAuthURL.ToLower())
                 {
                     myBrowser.Navigate(new Uri(urlAuthenticate2));
                 }

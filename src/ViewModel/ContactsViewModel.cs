@@ -11,10 +11,7 @@ using System.Xml;
 using System.Xml.XPath;
 using System.Reflection;
 using Evritra.SimpleTapAddOns.FlickrNS.Command;
-using Evritra.SimpleTapAddOns.FlickrNS.Interfaces;
 using Evritra.SimpleTapAddOns.FlickrNS.Model;
-using Evritra.SimpleTapAddOns.FlickrNS.Property;
-using Evritra.SimpleTapAddOns.FlickrNS.View;
 using Evritra.TVT.Core.Logging;
 using System.Collections.ObjectModel;
 
@@ -772,7 +769,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
         {
             try
             {
-                string url = "https://api.flickr.com/services/rest/?api_key=";
+                string url = FlickrVariables.FlickrAPIURL;
                 // The new collection is assigned to the field without a change notification.
                 // Bindings see it only when a queued add raises the PhotostreamCollection1
                 // notification.
@@ -999,7 +996,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             try
             {
                 string strUserProfilePhoto = string.Empty;
-                string url = "https://api.flickr.com/services/rest/?api_key=";
+                string url = FlickrVariables.FlickrAPIURL;
                 // The same signing rule applies here without user_id: api_key, auth_token, method,
                 // page, per_page. The values must equal those placed in the URL below.
                 string strToSign = FlickrVariables.ApiSecret + "api_key" + FlickrVariables.ApiKey + "auth_token" +
@@ -1068,7 +1065,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                 }
                                 else
                                 {
-                                    strUserProfilePhoto = "http://www.flickr.com/images/buddyicon.jpg";
+                                    strUserProfilePhoto = FlickrVariables.BuddyIconURl;
                                 }
                                 tempContact.ProfileImage = strUserProfilePhoto;
                                 workerdelegate workerdel = delegate

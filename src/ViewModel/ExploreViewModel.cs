@@ -598,7 +598,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             try
             {
                 FlickrAPI ObjFlickrUtility = new FlickrAPI();
-                string URLstr = string.Concat("http://api.flickr.com/services/rest/?api_key=", FlickrVariables.ApiKey, "&date=", date, "&", "method=", ExploreApiMethodName, "&per_page=", FlickrVariables.PageLimit, "&page=", pagenum);
+                string URLstr = string.Concat(FlickrVariables.FlickrAPIURL, FlickrVariables.ApiKey, "&date=", date, "&", "method=", ExploreApiMethodName, "&per_page=", FlickrVariables.PageLimit, "&page=", pagenum);
                 string response = ObjFlickrUtility.MakeWebRequest(URLstr);
                 // A failed connection resets the shared paging counters to "0" so that DoWork's
                 // Convert calls treat the result as empty.

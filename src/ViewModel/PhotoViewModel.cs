@@ -4,7 +4,6 @@ using System.Linq;
 using System.ComponentModel;
 using System.Windows.Input;
 using Microsoft.WindowsAPICodePack.Shell;
-using Microsoft.WindowsAPICodePack.Shell.PropertySystem;
 using System.Xml;
 using System.Collections.ObjectModel;
 using System.Windows;
@@ -633,7 +632,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             // sorted by parameter name (api_key, auth_token, method, page, per_page, user_id). Its
             // MD5 hash goes out as api_sig, so any parameter added to or changed in the URL must
             // be changed here too, in the same sorted position.
-            string sFullPath = "https://api.flickr.com/services/rest/?api_key=", 
+            string sFullPath = FlickrVariables.FlickrAPIURL, 
                 tempSign = FlickrVariables.ApiSecret + "api_key" + FlickrVariables.ApiKey + "auth_token" + FlickrVariables.Token + "method" + FlickrYourPhotoMethodName + "page" + pagenum + "per_page" + FlickrVariables.PageLimit + UserIDString + user_id, 
                 xmlRspString;
             try

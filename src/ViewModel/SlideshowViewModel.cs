@@ -10,10 +10,7 @@ using Evritra.SimpleTapAddOns.FlickrNS.Model;
 using Evritra.SimpleTapAddOns.FlickrNS.Command;
 using System.Windows.Forms;
 using Evritra.TVT.Core.Logging;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using Microsoft.WindowsAPICodePack.Shell;
-using Microsoft.WindowsAPICodePack.Controls;
-using Microsoft.WindowsAPICodePack.Taskbar;
 
 namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
 {

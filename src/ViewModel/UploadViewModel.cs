@@ -3,7 +3,6 @@ using System.Net;
 using System.Linq;
 using Evritra.SimpleTapAddOns.FlickrNS.Model;
 using Evritra.SimpleTapAddOns.FlickrNS.Command;
-using Evritra.SimpleTapAddOns.FlickrNS.Utilities;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using IsFamily = Evritra.SimpleTapAddOns.FlickrNS.Model.Uploader.IsFamily;
