@@ -1,26 +1,15 @@
-using System;
-using System.Collections.Specialized;
-using Evritra.SimpleTap.AddOns;
-using Evritra.SimpleTapAddOns.FlickrNS;
 using Evritra.SimpleTapAddOns.FlickrNS.Model;
 using Xunit;
 
-public class StartTests
+/// <summary>Job 1, the start: the host's string table reaches the tile.</summary>
+public class StartTests : IClassFixture<TileFixture>
 {
-    private class Host : IAddOnHost
-    {
-        public event EventHandler MainWindowShown;
-        public event EventHandler MainWindowHidden;
-    }
-
     [Fact]
     public void InitializeHandsTheStringTableToTheTile()
     {
-        StringDictionary table = new StringDictionary();
-        table.Add("SignIn", "Sign in");
-        Assert.True(new Flickr().Initialize(new Host(), table));
         FlickrAPI api = new FlickrAPI();
         Assert.Equal("Sign in", api.RetrieveCultureInfo("SignIn"));
+        Assert.Equal("20", api.RetrieveCultureInfo("PerPage"));
         Assert.Equal("", api.RetrieveCultureInfo("NoSuchKey"));
     }
 }

@@ -149,7 +149,8 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
             Uploader.IsFriend isFriend = Uploader.IsFriend.No,
             Uploader.IsFamily isFamily = Uploader.IsFamily.No)
         {
-            // The call returns false when an exception is caught. Flags set to Yes send "1" and
+            // The call returns true only when the service answers "ok"; a refusal or a caught
+            // exception gives false. Flags set to Yes send "1" and
             // flags set to No send "0". A flag set to Undefined leaves its field out of the form
             // body.
             bool Result = false;
@@ -367,7 +368,6 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
                 {
                     Result = false;
                 }
-                Result = true;
             }
             catch (WebException webEx)
             {
