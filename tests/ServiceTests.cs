@@ -106,6 +106,14 @@ public class ServiceTests : IClassFixture<TileFixture>, IDisposable
     }
 
     [Fact]
+    public void PhotoWithoutTagsHasEmptyTags()
+    {
+        SignIn("100@N01");
+        Assert.True(new Uploader().UploadPhoto(m_Image, "Untagged", "Nothing to say"));
+        Assert.Equal(string.Empty, Assert.Single(m_Api.GetPhotoInfo(NewestPhotoId())).Tags);
+    }
+
+    [Fact]
     public void RefusedUploadReturnsFalse()
     {
         SignIn("100@N01");
