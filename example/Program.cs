@@ -33,19 +33,9 @@ namespace Example
             {
                 PointAt(args[0].EndsWith("/") ? args[0] : args[0] + "/");
             }
-            StringDictionary table = new StringDictionary();
-            foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StringTable.txt")))
-            {
-                int equals = line.IndexOf('=');
-                if (equals > 0 && !line.StartsWith("#"))
-                {
-                    table[line.Substring(0, equals)] = line.Substring(equals + 1);
-                }
-            }
-
             Window window = new Window { Title = "Photo tile", Width = 1280, Height = 800 };
             Flickr tile = new Flickr();
-            tile.Initialize(new ExampleHost(window), table);
+            tile.Initialize(new ExampleHost(window), LoadStringTable());
             window.Loaded += (sender, e) =>
             {
                 Rect container = new Rect(0, 0, window.ActualWidth, window.ActualHeight);
@@ -55,8 +45,23 @@ namespace Example
             new Application().Run(window);
         }
 
+        /// <summary>Reads the tile's string table, shipped beside it: Key=Value lines.</summary>
+        public static StringDictionary LoadStringTable()
+        {
+            StringDictionary table = new StringDictionary();
+            foreach (string line in File.ReadAllLines(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "StringTable.txt")))
+            {
+                int equals = line.IndexOf('=');
+                if (equals > 0 && !line.StartsWith("#"))
+                {
+                    table[line.Substring(0, equals)] = line.Substring(equals + 1);
+                }
+            }
+            return table;
+        }
+
         /// <summary>Points every service address of the tile at the given service.</summary>
-        private static void PointAt(string address)
+        public static void PointAt(string address)
         {
             FlickrVariables.FlickrAPIURL = address + "services/rest/?api_key=";
             FlickrVariables.FrobURL = address + "services/rest?api_key=";

@@ -1,7 +1,4 @@
 using System;
-using System.Collections.Specialized;
-using System.IO;
-using System.Linq;
 using Evritra.SimpleTap.AddOns;
 using Evritra.SimpleTapAddOns.FlickrNS;
 using Evritra.SimpleTapAddOns.FlickrNS.Model;
@@ -11,8 +8,8 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The tile started as a host starts it, with its shipped string table, and pointed at the
-/// photo-service stand-in on a free local port.
+/// The tile started as the example host starts it: pointed at the photo-service stand-in (on a
+/// free local port) and initialized with its shipped string table.
 /// </summary>
 public sealed class TileFixture : IDisposable
 {
@@ -25,18 +22,8 @@ public sealed class TileFixture : IDisposable
     public TileFixture()
     {
         Address = Service.Start(0);
-        FlickrVariables.FlickrAPIURL = Address + "services/rest/?api_key=";
-        FlickrVariables.FrobURL = Address + "services/rest?api_key=";
-        FlickrVariables.FlickrUploadURL = Address + "services/upload/";
-        FlickrVariables.AfterLoginURL = Address + "services/auth/";
-        FlickrVariables.FlickrForceAuthURL = Address + "services/auth/fresh?api_key=";
-        FlickrVariables.FlickrGenralAuthURL = Address + "services/auth?api_key=";
-        StringDictionary table = new StringDictionary();
-        foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "StringTable.txt")).Where(l => l.Contains('=') && !l.StartsWith("#")))
-        {
-            table[line.Substring(0, line.IndexOf('='))] = line.Substring(line.IndexOf('=') + 1);
-        }
-        new Flickr().Initialize(new Host(), table);
+        Example.Program.PointAt(Address);
+        new Flickr().Initialize(new Host(), Example.Program.LoadStringTable());
     }
 
     public void Dispose()
