@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using System.Xml.Linq;
 using Evritra.SimpleTapAddOns.FlickrNS.Model;
 using Xunit;
@@ -38,23 +39,23 @@ public class ServiceTests : IClassFixture<TileFixture>, IDisposable
     }
 
     /// <summary>What the user does in the Login view's browser: open the auth page, pick an account, approve.</summary>
-    private void Approve(string frob, string nsid)
+    private async Task Approve(string frob, string nsid)
     {
         string signature = m_Api.GetMD5Hash(FlickrVariables.ApiSecret + "api_key" + FlickrVariables.ApiKey + "frob" + frob + "permswrite");
         using HttpClient browser = new HttpClient();
-        string page = browser.GetStringAsync(FlickrVariables.FlickrAuthURL + FlickrVariables.ApiKey + "&frob=" + frob + "&perms=write&api_sig=" + signature).Result;
+        string page = await browser.GetStringAsync(FlickrVariables.FlickrAuthURL + FlickrVariables.ApiKey + "&frob=" + frob + "&perms=write&api_sig=" + signature);
         Uri action = new Uri(new Uri(m_Tile.Address), Regex.Match(page, "action=\"([^\"]+)\"").Groups[1].Value);
         Dictionary<string, string> form = Regex.Matches(page, "name=\"(\\w+)\" value=\"([^\"]*)\"").ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value);
         Assert.Contains("value=\"" + nsid + "\"", page);
         form["nsid"] = nsid;
-        HttpResponseMessage landed = browser.PostAsync(action, new FormUrlEncodedContent(form)).Result;
+        HttpResponseMessage landed = await browser.PostAsync(action, new FormUrlEncodedContent(form));
         Assert.Equal(FlickrVariables.AfterLoginURL, landed.RequestMessage.RequestUri.ToString());
     }
 
-    private void SignIn(string nsid)
+    private async Task SignIn(string nsid)
     {
         FlickrVariables.FrobToken = NewFrob();
-        Approve(FlickrVariables.FrobToken, nsid);
+        await Approve(FlickrVariables.FrobToken, nsid);
         m_Api.GetAuthToken(false);
     }
 
@@ -69,9 +70,9 @@ public class ServiceTests : IClassFixture<TileFixture>, IDisposable
     }
 
     [Fact]
-    public void SignInTradesAnApprovedFrobForAToken()
+    public async Task SignInTradesAnApprovedFrobForAToken()
     {
-        SignIn("100@N01");
+        await SignIn("100@N01");
         string token = FlickrVariables.Token;
         Assert.NotEqual(string.Empty, token);
         Assert.Equal(("100@N01", "alice", "Alice Example", "write"),
@@ -90,9 +91,9 @@ public class ServiceTests : IClassFixture<TileFixture>, IDisposable
     }
 
     [Fact]
-    public void UploadedPhotoComesBackWithItsDescriptionTagsAndBytes()
+    public async Task UploadedPhotoComesBackWithItsDescriptionTagsAndBytes()
     {
-        SignIn("200@N01");
+        await SignIn("200@N01");
         Assert.True(new Uploader().UploadPhoto(m_Image, "Harbour", "Boats at dusk", "sea sky"));
         Assert.Equal("Photo uploaded", Uploader.UploadResult);
 
@@ -102,21 +103,21 @@ public class ServiceTests : IClassFixture<TileFixture>, IDisposable
 
         Sizes medium = m_Api.GetPhotoSizes(id).Single(s => s.Label == "Medium");
         using HttpClient client = new HttpClient();
-        Assert.Equal(File.ReadAllBytes(m_Image), client.GetByteArrayAsync(medium.Source).Result);
+        Assert.Equal(File.ReadAllBytes(m_Image), await client.GetByteArrayAsync(medium.Source));
     }
 
     [Fact]
-    public void PhotoWithoutTagsHasEmptyTags()
+    public async Task PhotoWithoutTagsHasEmptyTags()
     {
-        SignIn("100@N01");
+        await SignIn("100@N01");
         Assert.True(new Uploader().UploadPhoto(m_Image, "Untagged", "Nothing to say"));
         Assert.Equal(string.Empty, Assert.Single(m_Api.GetPhotoInfo(NewestPhotoId())).Tags);
     }
 
     [Fact]
-    public void RefusedUploadReturnsFalse()
+    public async Task RefusedUploadReturnsFalse()
     {
-        SignIn("100@N01");
+        await SignIn("100@N01");
         string secret = FlickrVariables.ApiSecret;
         FlickrVariables.ApiSecret = "not the secret";
         try
