@@ -69,10 +69,8 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
         /// markers) with the NetConnectionMsg text.
         /// </summary>
         /// <param name="browser">The browser whose page has loaded.</param>
-        /// <returns>true when the page had failed</returns>
-        public static bool ShowNetFailure(WebBrowser browser)
+        public static void ShowNetFailure(WebBrowser browser)
         {
-            bool failed = false;
             try
             {
                 // The document is a COM object; its HTML is read through IDispatch.
@@ -83,7 +81,6 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
                 if (html != null && (html.Contains(FlickrVariables.NetFailureCancel) || html.Contains(FlickrVariables.NetFailureConnection) ||
                     html.Contains(FlickrVariables.NetFailureError)))
                 {
-                    failed = true;
                     browser.NavigateToString(FlickrVariables.HtmlStartString +
                         new FlickrAPI().RetrieveCultureInfo(FlickrVariables.NetConnectionString) + FlickrVariables.HtmlEndString);
                 }
@@ -92,7 +89,6 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
             {
                 CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)ex);
             }
-            return failed;
         }
 
         /// <summary>
