@@ -1,6 +1,6 @@
 // Stand-in for Microsoft.WindowsAPICodePack.Shell, with only the members the tile calls: the
-// Pictures library is the user's My Pictures folder, and its folders are that folder's
-// subfolders (or the folder itself when it has none).
+// Pictures library is the user's My Pictures folder, and its folders are that folder itself,
+// listed first, then its subfolders.
 namespace Microsoft.WindowsAPICodePack.Shell
 {
     using System;
