@@ -557,6 +557,12 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
         {
             try
             {
+                // While a load is running this does nothing, as the paging commands do: the load's
+                // queued adds still use the collection that would be dropped below.
+                if (PaginationProgress)
+                {
+                    return;
+                }
                 DateTime SelectedDate = (DateTime)param;
                 // The date is stored as yyyy-MM-dd. For example, 5 March 2012 becomes
                 // "2012-03-05", the string passed as the date query value.
@@ -985,18 +991,15 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                     {
                         NextLastButtonEnabled = Visibility.Hidden;
                     }
-                    // Photos are added through BeginInvoke, so the count checked here may still be
-                    // short of the real total for this page. The "no pictures" branch below is
-                    // only reached when the collection is null.
-                    if (obsCollectionPhotostream != null)
+                    // Photos are added through BeginInvoke, so the collection may still be short
+                    // of this page here: the total the service answered decides between the list
+                    // and the "no pictures" label.
+                    if (m_TotalItems > 0)
                     {
-                        if (obsCollectionPhotostream.Count > 0)
-                        {
-                            ViewMyExplore = Visibility.Visible;
-                            OnPropertyChanged(ViewMyExploreString);
-                            ViewSlideshowBtn = Visibility.Visible;
-                            ViewNoPictures = Visibility.Hidden;
-                        }
+                        ViewMyExplore = Visibility.Visible;
+                        OnPropertyChanged(ViewMyExploreString);
+                        ViewSlideshowBtn = Visibility.Visible;
+                        ViewNoPictures = Visibility.Hidden;
                     }
                     else if (FlickrVariables.NetStatus == true)
                     {

@@ -168,7 +168,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 return m_DirDetails;
             }
             // DirDetails must be set before InitialiseRightSideView, because DoWork reads it once
-            // at the start of loading.
+            // at the start of loading, then clears it.
             set
             {
                 m_DirDetails = value;
@@ -453,6 +453,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 {
                     // Get list of files in Dir
                     GetListOfFiles(DirDetails);
+                    // The folder serves this one load: the library header's next load reads the
+                    // library again.
+                    DirDetails = string.Empty;
                 }
                 else
                 {

@@ -985,15 +985,13 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                     {
                         NextLastButtonEnabled = Visibility.Hidden;
                     }
-                    // The collection is never null here, because it was assigned above. So the
-                    // no-photos view is shown only on the offline path or before any load.
-                    if (obsCollectionPhotostream != null)
+                    // The photos are added through BeginInvoke, so the collection may still be
+                    // short of this page here: the total the service answered decides between the
+                    // list and the no-photos view.
+                    if (m_TotalItems > 0)
                     {
-                        if (obsCollectionPhotostream.Count > 0)
-                        {
-                            ViewSlideshowBtn = Visibility.Visible;
-                            ViewYourPhotos = Visibility.Visible;
-                        }
+                        ViewSlideshowBtn = Visibility.Visible;
+                        ViewYourPhotos = Visibility.Visible;
                     }
                     else if (FlickrVariables.NetStatus || (obsCollectionPhotostream.Count == 0))
                     {

@@ -514,11 +514,11 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                     if (PanelList.ElementAt(1) != null)
                     {
                         SlideshowViewModel objSlideshowViewModel = GetViewModelObjects("SlideshowViewModel") as SlideshowViewModel;
-                        // Stale local files are cleared first, so an online slideshow never counts
-                        // the old FileCollection.
+                        // The old local list is let go, not emptied: it is My Pictures' own list,
+                        // held by reference.
                         if (objSlideshowViewModel != null && objSlideshowViewModel.FileCollection != null && objSlideshowViewModel.FileCollection.Count > 0)
                         {
-                            objSlideshowViewModel.FileCollection.Clear();
+                            objSlideshowViewModel.FileCollection = new ObservableCollection<FileDetail>();
                         }
 
                         // The flag is rewritten only when the source view model is found.
@@ -557,12 +557,11 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                 MyPicturesViewModel objMyPicturesViewModel = GetViewModelObjects("MyPicturesViewModel") as MyPicturesViewModel;
                                 if (objMyPicturesViewModel != null)
                                 {
-                                    // Clearing the shared online collection empties the list the
-                                    // online source view also holds, since it was assigned by
-                                    // reference.
+                                    // The old online list is let go, not emptied: the online source
+                                    // view holds it by reference.
                                     if (objSlideshowViewModel.SlideshowCollection != null && objSlideshowViewModel.SlideshowCollection.Count > 0)
                                     {
-                                        objSlideshowViewModel.SlideshowCollection.Clear();
+                                        objSlideshowViewModel.SlideshowCollection = new ObservableCollection<Photo>();
                                     }
 
                                     objSlideshowViewModel.FileCollection = objMyPicturesViewModel.FilesList;

@@ -1322,8 +1322,8 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 // file being uploaded.
                 Image = ((UploadCommandParameters)Parameter).Image;
 
-                // Disables the upload button for the whole attempt; each exit path below turns it
-                // back on, except when an exception is thrown and only logged.
+                // Disables the upload button for the whole attempt; each exit path below, and the
+                // catch, turns it back on.
                 UploadEnabled = false;
 
                     if (IsValid)
@@ -1427,6 +1427,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             {
 
                 CLog.writeException(exp.Message, exp.TargetSite.ToString(), exp, 0, null, null);
+                UploadEnabled = true;
             }
 
         }
