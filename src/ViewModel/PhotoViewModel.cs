@@ -941,7 +941,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 // A fresh collection is created for each page, and the UI is not told at this
                 // point. The view picks it up when the first photo is added and
                 // "PhotostreamCollection" is raised. If the page has no photos, the bound list
-                // keeps whatever it showed before.
+                // keeps whatever it showed before, collapsed behind the no-photos view.
                 obsCollectionPhotostream = new ObservableCollection<Photo>();
                 // Start is one-based (m_Start + 1), which is the page number the service expects.
                 // For example, m_Start 0 requests page 1.
