@@ -337,7 +337,7 @@ internal unsafe partial class Module1
   public static extern char* wcsstr(char* p0, char* p1);
 
   [SuppressUnmanagedCodeSecurity]
-  [DllImport("KERNEL32.dll", EntryPoint = "HeapFree", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+  [DllImport("msvcr100.dll", EntryPoint = "free", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   public static extern void free(void* p0);
 
@@ -352,7 +352,7 @@ internal unsafe partial class Module1
   public static extern void* realloc(void* p0, uint p1);
 
   [SuppressUnmanagedCodeSecurity]
-  [DllImport("KERNEL32.dll", EntryPoint = "HeapAlloc", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
+  [DllImport("msvcr100.dll", EntryPoint = "malloc", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   public static extern void* malloc(uint p0);
 
@@ -786,7 +786,8 @@ internal unsafe partial class Module1
   /// </summary>
   internal static int UploadProgressCallback(void* clientp, double dltotal, double dlnow, double ultotal, double ulnow)
   {
-    *(int*) clientp = (int) (ulnow * 100.0 / ultotal);
+    // Before the upload size is known ultotal is 0, and the percentage stays 0.
+    *(int*) clientp = ultotal > 0.0 ? (int) (ulnow * 100.0 / ultotal) : 0;
     // A nonzero return would make libcurl abort the transfer, so this callback always lets it
     // continue.
     return 0;

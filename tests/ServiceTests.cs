@@ -90,16 +90,20 @@ public class ServiceTests : IClassFixture<TileFixture>, IDisposable
         Assert.Equal(string.Empty, FlickrVariables.Token);
     }
 
-    [Fact]
-    public async Task UploadedPhotoComesBackWithItsDescriptionTagsAndBytes()
+    /// <summary>The service reads the body as multipart/form-data: text as UTF-8, every field it gets signed.</summary>
+    [Theory]
+    [InlineData("Harbour", "Boats at dusk", "sea sky", "sea,sky", Uploader.IsPublic.Yes)]
+    [InlineData("Hafen 港", "Boote am Abend, 東京", "東京 sea", "東京,sea", Uploader.IsPublic.Yes)]
+    [InlineData("Harbour", "Boats at dusk", "sea sky", "sea,sky", Uploader.IsPublic.Undefined)]
+    public async Task UploadedPhotoComesBackWithItsDescriptionTagsAndBytes(string title, string description, string tags, string expectedTags, Uploader.IsPublic isPublic)
     {
         await SignIn("200@N01");
-        Assert.True(new Uploader().UploadPhoto(m_Image, "Harbour", "Boats at dusk", "sea sky"));
+        Assert.True(new Uploader().UploadPhoto(m_Image, title, description, tags, isPublic));
         Assert.Equal("Photo uploaded", Uploader.UploadResult);
 
         string id = NewestPhotoId();
         PhotoInfo info = Assert.Single(m_Api.GetPhotoInfo(id));
-        Assert.Equal(("Boats at dusk", "sea,sky"), (info.Description, info.Tags));
+        Assert.Equal((description, expectedTags), (info.Description, info.Tags));
 
         Sizes medium = m_Api.GetPhotoSizes(id).Single(s => s.Label == "Medium");
         using HttpClient client = new HttpClient();

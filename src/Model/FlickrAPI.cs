@@ -100,25 +100,28 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
 
                 if (_httpWebRequest != null)
                 {
-                    HttpWebResponse _httpWebResponse = _httpWebRequest.GetResponse() as HttpWebResponse;
-
-                    if (_httpWebResponse != null)
+                    // The response is closed however the reading ends, so its connection goes
+                    // back to the pool.
+                    using (HttpWebResponse _httpWebResponse = _httpWebRequest.GetResponse() as HttpWebResponse)
                     {
-                        StreamReader _streamReader = new StreamReader(_httpWebResponse.GetResponseStream());
-
-                        if (_streamReader != null)
+                        if (_httpWebResponse != null)
                         {
-                            request = _streamReader.ReadToEnd();
-                            _streamReader.Dispose();
+                            StreamReader _streamReader = new StreamReader(_httpWebResponse.GetResponseStream());
+
+                            if (_streamReader != null)
+                            {
+                                request = _streamReader.ReadToEnd();
+                                _streamReader.Dispose();
+                            }
+                            else
+                            {
+                                request = null;
+                            }
                         }
                         else
                         {
                             request = null;
                         }
-                    }
-                    else
-                    {
-                        request = null;
                     }
                 }
                 else
@@ -129,6 +132,11 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
             catch (WebException ex)
             {
                 CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex);
+                // An error status comes with a response of its own, closed here.
+                if (ex.Response != null)
+                {
+                    ex.Response.Close();
+                }
                 // A WebException can come from the service itself, so the DNS lookup decides
                 // whether to mark the network as down.
                 if (!CheckConnection())

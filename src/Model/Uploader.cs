@@ -43,7 +43,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
         public const string DispositionIsPublic = "Content-Disposition: form-data; name=\"is_public\";"; // Header of 'is_public'
         public const string DispositionIsFamily = "Content-Disposition: form-data; name=\"is_family\";"; // Header of 'is_family'
         public const string DispositionIsFriend = "Content-Disposition: form-data; name=\"is_friend\";"; // Header of 'is_friend'
-        public const string DispositionFile = "Content-Disposition: file;name=\"photo\"; filename=\"";
+        public const string DispositionFile = "Content-Disposition: form-data; name=\"photo\"; filename=\"";
         public const string ImageType = "Content-Type: image/jpeg";
         /// <summary>
         /// ISO-8859-1 maps each byte 0–255 to one character and back. This lets the raw image bytes
@@ -161,8 +161,8 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
                 // filename in the file part header.
                 string filePath = imagePath.ToString().Replace('\\', '/');
 
-                // Anything other than Yes, including Undefined, becomes "0" in the signature
-                // string.
+                // Anything other than Yes becomes "0". A flag set to Undefined is left out of the
+                // signature string, as it is left out of the form body.
                 if (isPublic == Uploader.IsPublic.Yes)
                 {
                     is_Public = OneString;
@@ -190,14 +190,20 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
 
                 // This is the secret followed by each parameter name and its value, with the names
                 // in alphabetical order: api_key, auth_token, content_type, description,
-                // is_family, is_friend, is_public, tags, title. The service rebuilds it in that
-                // same order, so adding a field or reordering one breaks the signature.
-                string apiSignatureString = FlickrVariables.ApiSecret + "api_key" + FlickrVariables.ApiKey + "auth_token" + FlickrVariables.Token + ContentTypeString + OneString + DescriptionString + description + IsFamilyString + is_Family + IsFriendString + is_Friend
-                    + IsPublicString + is_Public + TagsString + tags + TitleString + title;
+                // is_family, is_friend, is_public (each flag unless it is Undefined), tags, title.
+                // The service rebuilds it from the fields it receives, in that same order, so a
+                // field signed but not sent, or sent but not signed, breaks the signature.
+                string apiSignatureString = FlickrVariables.ApiSecret + "api_key" + FlickrVariables.ApiKey + "auth_token" + FlickrVariables.Token + ContentTypeString + OneString + DescriptionString + description
+                    + (isFamily != Uploader.IsFamily.Undefined ? IsFamilyString + is_Family : string.Empty)
+                    + (isFriend != Uploader.IsFriend.Undefined ? IsFriendString + is_Friend : string.Empty)
+                    + (isPublic != Uploader.IsPublic.Undefined ? IsPublicString + is_Public : string.Empty)
+                    + TagsString + tags + TitleString + title;
 
                 // The hash is sent as api_sig. Title, description and tags must be the same
-                // strings that go into the body.
+                // strings that go into the body: the hash is taken over their UTF-8 bytes, so
+                // those bytes go into the body, each held below as one ISO-8859-1 character.
                 string apiSignatureHashValue = objApi.GetMD5Hash(apiSignatureString);
+                Encoding bodyEncoding = Encoding.GetEncoding(EncodingType);
 
                 // A fresh GUID is used so the boundary does not show up inside the image bytes.
                 string Bn = Guid.NewGuid().ToString();
@@ -232,13 +238,13 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
                 objBuilder.AppendLine(Boundary);
                 objBuilder.AppendLine(DispositionTitle);
                 objBuilder.AppendLine();
-                objBuilder.AppendLine(title);
+                objBuilder.AppendLine(bodyEncoding.GetString(Encoding.UTF8.GetBytes(title)));
 
                 //Append Description of the Image
                 objBuilder.AppendLine(Boundary);
                 objBuilder.AppendLine(DispositionDescription);
                 objBuilder.AppendLine();
-                objBuilder.AppendLine(description);
+                objBuilder.AppendLine(bodyEncoding.GetString(Encoding.UTF8.GetBytes(description)));
 
                 //Append Content Type of the Image
                 objBuilder.AppendLine(Boundary);
@@ -251,7 +257,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
                 objBuilder.AppendLine(Boundary);
                 objBuilder.AppendLine(DispositionTags);
                 objBuilder.AppendLine();
-                objBuilder.AppendLine(tags);
+                objBuilder.AppendLine(bodyEncoding.GetString(Encoding.UTF8.GetBytes(tags)));
 
                 //Append Is_Public Value
                 objBuilder.AppendLine(Boundary);
@@ -316,24 +322,26 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
 
                 if (data != null)
                 {
-                    objBuilder.AppendLine(DispositionFile + filePath);
+                    objBuilder.AppendLine(DispositionFile + filePath + "\"");
                     objBuilder.AppendLine(ImageType);
                     objBuilder.AppendLine();
                     // The bytes are decoded with ISO-8859-1 so that the GetBytes call below gives
                     // back the same bytes.
                     objBuilder.AppendLine(Encoding.GetEncoding(EncodingType).GetString(data, 0, data.Length));
-                    objBuilder.AppendLine(Boundary);
+                    // The photo part is the last one, so the closing boundary follows it directly.
                     objBuilder.AppendLine(EndBoundary);
 
                     // The body is stored in a field because GetReqCallback writes the same buffer.
                     contents = Encoding.GetEncoding(EncodingType).GetBytes(objBuilder.ToString());
 
-                    // The method must be set before GetRequestStream is called.
+                    // The method and the length must be set before GetRequestStream is called.
                     objRequest.Method = FormMethod;
+                    objRequest.ContentLength = contents.Length;
                     using (Stream stream = objRequest.GetRequestStream())
                     {
                         stream.Write(contents, 0, contents.Length);
-                        // The response is read while the request stream is still open.
+                        // The response is read while the request stream is still open: with the
+                        // length given, the whole body has been sent once it is written.
                         using (HttpWebResponse objResponse = (HttpWebResponse)objRequest.GetResponse())
                         {
                             using (StreamReader stream2 = new StreamReader(objResponse.GetResponseStream()))

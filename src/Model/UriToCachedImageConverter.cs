@@ -40,6 +40,8 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
             catch (Exception ex)
             {
                 CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex);
+                // An image left half-initialized is not handed to the binding.
+                _bitmapImage = null;
             }
 
             return _bitmapImage;
