@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using Evritra.TVT.Core.Logging;
 
 namespace Evritra.SimpleTapAddOns.FlickrNS.Model
@@ -89,6 +90,41 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
             {
                 CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)ex);
             }
+        }
+
+        /// <summary>
+        /// Puts a new browser, with the disposed one's local values and bindings from the XAML, in
+        /// the disposed one's place in its panel. A view that disposes its browser when it is
+        /// unloaded calls this when it is loaded again, then wires the new browser's events.
+        /// </summary>
+        /// <param name="disposed">The browser the view disposed.</param>
+        /// <returns>The new browser.</returns>
+        public static WebBrowser Renew(WebBrowser disposed)
+        {
+            WebBrowser browser = new WebBrowser();
+            try
+            {
+                LocalValueEnumerator values = disposed.GetLocalValueEnumerator();
+                while (values.MoveNext())
+                {
+                    BindingBase binding = BindingOperations.GetBindingBase(disposed, values.Current.Property);
+                    if (binding != null)
+                    {
+                        browser.SetBinding(values.Current.Property, binding);
+                    }
+                    else if (!values.Current.Property.ReadOnly)
+                    {
+                        browser.SetValue(values.Current.Property, values.Current.Value);
+                    }
+                }
+                Panel panel = (Panel)disposed.Parent;
+                panel.Children[panel.Children.IndexOf(disposed)] = browser;
+            }
+            catch (Exception ex)
+            {
+                CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)ex);
+            }
+            return browser;
         }
 
         /// <summary>

@@ -25,6 +25,11 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
     new System.Guid("0002DF05-0000-0000-C000-000000000046");
 
         /// <summary>
+        /// Set when Unloaded has disposed the browser, so that Loaded renews it.
+        /// </summary>
+        private bool m_BrowserDisposed;
+
+        /// <summary>
         /// COM IServiceProvider declared here with IUnknown layout so it can be called on the
         /// native browser object.
         /// </summary>
@@ -68,6 +73,14 @@ InterfaceType(ComInterfaceType.InterfaceIsIUnknown)
         {
             try
             {
+            // A view loaded again gets a new browser for the one disposed when it was unloaded.
+            if (m_BrowserDisposed)
+            {
+                myBrowser = WebBrowserUtility.Renew(myBrowser);
+                myBrowser.LoadCompleted += new LoadCompletedEventHandler(myBrowser_LoadCompleted);
+                myBrowser.Navigated += new NavigatedEventHandler(myBrowser_Navigated);
+                m_BrowserDisposed = false;
+            }
             myBrowser.Navigate(new Uri(FlickrVariables.FlickrURL));
 
             }
@@ -174,8 +187,9 @@ InterfaceType(ComInterfaceType.InterfaceIsIUnknown)
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
                 // After Dispose the control cannot be used again, so loading this view a second
-                // time fails when it navigates.
+                // time renews it before it navigates.
                 myBrowser.Dispose();
+                m_BrowserDisposed = true;
         }
     }
 

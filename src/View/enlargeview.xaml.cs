@@ -15,7 +15,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
             public bool bm()
             {
                 string url = anchor.href;
-                anchor.target = "self";
+                anchor.target = "_self";
                 return true;
             }
         }
@@ -62,11 +62,38 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
             }
         }
 
+        /// <summary>
+        /// Set when Unloaded has disposed the browser, so that Loaded renews it.
+        /// </summary>
+        private bool m_BrowserDisposed;
+
+        /// <summary>
+        /// A view loaded again gets a new browser, with the same bindings, for the one disposed
+        /// when it was unloaded.
+        /// </summary>
+        private void UserControl_Loaded(object sender, RoutedEventArgs e)
+        {
+            try
+            {
+                if (m_BrowserDisposed)
+                {
+                    this.wbDescription = WebBrowserUtility.Renew(this.wbDescription);
+                    this.wbDescription.LoadCompleted += new System.Windows.Navigation.LoadCompletedEventHandler(wbDescription_LoadCompleted);
+                    m_BrowserDisposed = false;
+                }
+            }
+            catch (Exception ex)
+            {
+                Evritra.TVT.Core.Logging.CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex, 0, null, null);
+            }
+        }
+
         private void UserControl_Unloaded(object sender, RoutedEventArgs e)
         {
-            // Disposing here releases the native browser when the view leaves the tree. The same
-            // instance cannot show content again if it is loaded later.
+            // Disposing here releases the native browser when the view leaves the tree. If the
+            // same instance is loaded later, Loaded renews it.
             this.wbDescription.Dispose();
+            m_BrowserDisposed = true;
         }
 
         /// <summary>

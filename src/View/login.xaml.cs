@@ -62,6 +62,16 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
         {
             try
             {
+                // A view loaded again gets a new browser for the one disposed when it was unloaded.
+                if (m_BrowserDisposed)
+                {
+                    myBrowser = WebBrowserUtility.Renew(myBrowser);
+                    myBrowser.LoadCompleted += new System.Windows.Navigation.LoadCompletedEventHandler(myBrowser_LoadCompleted);
+                    myBrowser.Navigating += new NavigatingCancelEventHandler(myBrowser_Navigating);
+                    myBrowser.Navigated += new NavigatedEventHandler(myBrowser_Navigated);
+                    myBrowser.Unloaded += new RoutedEventHandler(UserControl_Unloaded);
+                    m_BrowserDisposed = false;
+                }
                 // The shared Logout flag picks the path. When it is set, the page signs the user
                 // out instead of starting a new sign-in.
                 if (FlickrVariables.Logout == true)
@@ -122,10 +132,15 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
                 }
                 else
                 {
-                    // This expects a response with a frob child element. If the element is
-                    // missing, Element returns null, the next line throws, and the catch below
-                    // logs it.
+                    // This expects a response with a frob child element. When the service
+                    // refuses the request, the browser shows its answer, as it does offline, and
+                    // the sign-in stops there.
                     XElement xmlFrob = XElement.Parse(getFrobUrlResult);
+                    if (xmlFrob.Element("frob") == null)
+                    {
+                        myBrowser.Navigate(new Uri(getFrobUrlString));
+                        return;
+                    }
 
                     string frob = xmlFrob.Element("frob").Value;
 
@@ -344,11 +359,15 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
 		{
             // The flag is set to false on unload, even though the summary calls this a reset.
             LoginViewModel.IsControlUnloaded = false;
-            // The browser is disposed here, so this control cannot navigate again once it has been
-            // unloaded.
+            // The browser is disposed here; when this control is loaded again, Loaded renews it.
             myBrowser.Dispose();            
+            m_BrowserDisposed = true;
 		}
         private string url = string.Empty;
+        /// <summary>
+        /// Set when Unloaded has disposed the browser, so that Loaded renews it.
+        /// </summary>
+        private bool m_BrowserDisposed;
         private string urlAuthenticate2 = string.Empty;
         private FlickrAPI objApi = new FlickrAPI();        
 

@@ -37,6 +37,11 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
         /// </summary>
         public const string DefaultFileType = ".PNG,.JPG,.GIF,.BMP,.JPEG";
 
+        /// <summary>
+        /// The dialog lists only the types that UploadViewModel.ValidateImage accepts.
+        /// </summary>
+        public const string FileFilter = "Images (*.png, *.jpg, *.jpeg, *.bmp)|*.png;*.jpg;*.jpeg;*.bmp";
+
 		private void btnFileDialog_Click(object sender, RoutedEventArgs e)
 		{
 			try
@@ -48,6 +53,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
 				OpenFileDialog dialog = new OpenFileDialog();
 				// File should be in png/jpg/jpeg/bmp/gif depends on this extension.
                 dialog.DefaultExt = DefaultFileType;
+                dialog.Filter = FileFilter;
 
 				bool? result = dialog.ShowDialog();
 				// Process open file dialog box results
@@ -56,13 +62,17 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
 					string filename = dialog.FileName;
 					Image.Text = filename;
 					// The picture is loaded from the path in the text box. If the file cannot be
-					// read, the catch below logs the error.
+					// read as an image, the catch below logs the error, clears the path and the
+					// preview and shows the image type message.
 					Uploaded_Image.Source = new BitmapImage(new Uri(Image.Text, UriKind.RelativeOrAbsolute));
 				}
 			}
 			catch (Exception ex)
 			{
                 CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex);
+                Image.Text = string.Empty;
+                Uploaded_Image.Source = null;
+                ImageError.Text = new FlickrAPI().RetrieveCultureInfo(UploadViewModel.ImageTypeString);
 			}
 		}
 	}
