@@ -774,6 +774,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 // Bindings see it only when a queued add raises the PhotostreamCollection1
                 // notification.
                 obsCollectionPhotostream1 = new ObservableCollection<Photo>();
+                // The queued adds go to this load's collection, so a later load's collection never
+                // gets this load's photos.
+                ObservableCollection<Photo> photos = obsCollectionPhotostream1;
                 // Flickr signs a request with MD5 over the secret followed by every parameter name
                 // and value in alphabetical order by name: api_key, auth_token, method, page,
                 // per_page, user_id. A parameter added to the URL must be added here in its sorted
@@ -798,7 +801,8 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                     {
                         obsCollectionPhotostream1.Clear();
                     }
-                    obsCollectionPhotostream.Clear(); 
+                    // The contacts list is bound, so it is cleared on the UI thread.
+                    _dispatcher.BeginInvoke(DispatcherPriority.Input, new workerdelegate(delegate { obsCollectionPhotostream.Clear(); }));
                     NoContactsToolTip = fAPI.RetrieveCultureInfo("NetConnectionMsg");
                     ViewNoContacts = Visibility.Visible;
                     if (FlickrVariables.ProcessFlag == "Contact")
@@ -835,8 +839,8 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                 // info. A page of 5 therefore makes up to 11 requests.
                                 List<Sizes> sizelist = fAPI.GetPhotoSizes(tempPhoto.Id);
                                 // NetStatus is set by the request just made. If the sizes call
-                                // went offline, the view switches to the offline message and this
-                                // photo is not added. Later photos still try their own requests.
+                                // went offline, the view switches to the offline message, this
+                                // photo is not added and the later photos are not requested.
                                 if (FlickrVariables.NetStatus == false)
                                 {
                                     FlickrVariables.Page = "0";
@@ -862,6 +866,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                     {
                                         m_AggregateViewModel.PanelList[0] = this;
                                     }
+                                    break;
                                 }
                                 else
                                 {
@@ -944,7 +949,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                     workerdelegate workerdel =
                                         delegate
                                             {
-                                                obsCollectionPhotostream1.Add(tempPhoto);
+                                                photos.Add(tempPhoto);
                                                 OnPropertyChanged(PhotostreamCollection1String);
                                                 if (obsCollectionPhotostream1 != null &&
                                                     obsCollectionPhotostream1.Count > 0)
@@ -1014,10 +1019,14 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                     FlickrVariables.Pages = "0";
                     FlickrVariables.Perpage = "0";
                     FlickrVariables.Total = "0";
-                    if (obsCollectionPhotostream.Count > 0)
+                    // The contacts list is bound, so it is cleared on the UI thread.
+                    _dispatcher.BeginInvoke(DispatcherPriority.Input, new workerdelegate(delegate
                     {
-                        obsCollectionPhotostream.Clear();
-                    }
+                        if (obsCollectionPhotostream.Count > 0)
+                        {
+                            obsCollectionPhotostream.Clear();
+                        }
+                    }));
 
                     NoContactsToolTip = fAPI.RetrieveCultureInfo("NetConnectionMsg");
                     if (FlickrVariables.ProcessFlag == "Contact")
@@ -1165,7 +1174,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
         {
             try
             {
-                if (PaginationProgress == false)
+                if (PaginationProgress == false && worker == null)
                 {
                     // Stored so the worker can read the clicked contact id off the UI thread.
                     Param = param;
@@ -1173,9 +1182,8 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                     NoImagesToolTip = fAPI.RetrieveCultureInfo("NoImages");
                     SlideshowToolTip = fAPI.RetrieveCultureInfo("Slideshow");
                     
-                    // Unlike InitialiseRightSideView, this replaces the worker field without
-                    // checking it. The only guard is PaginationProgress, which the worker sets
-                    // once it starts running.
+                    // As in InitialiseRightSideView, a worker that is still set means a load has
+                    // started, even before it sets PaginationProgress, and the click is ignored.
                     worker = new BackgroundWorker();
                     worker.DoWork += InitialiseViewWorker;
                     worker.RunWorkerCompleted += worker_RunWorkerCompleted;

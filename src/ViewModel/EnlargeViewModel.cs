@@ -632,6 +632,8 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
 
                     System.Windows.Input.Mouse.SetCursor(System.Windows.Input.Cursors.Arrow);
                 }
+                // The bitmap's GDI handle is released whether the picture was saved or not.
+                image.Dispose();
             }
             catch (Exception e)
             {

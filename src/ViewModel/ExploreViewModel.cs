@@ -119,6 +119,10 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             }
         }
         private bool m_PaginationProgress;
+        /// <summary>
+        /// A date picked while a page was loading; the load's completion fetches it.
+        /// </summary>
+        private object m_PendingDate;
         public bool PaginationProgress
         {
             get { return m_PaginationProgress; }
@@ -557,10 +561,12 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
         {
             try
             {
-                // While a load is running this does nothing, as the paging commands do: the load's
-                // queued adds still use the collection that would be dropped below.
+                // While a load is running the date waits for it, as the load's queued adds still
+                // use the collection that would be dropped below: worker_RunWorkerCompleted
+                // fetches it.
                 if (PaginationProgress)
                 {
+                    m_PendingDate = param;
                     return;
                 }
                 DateTime SelectedDate = (DateTime)param;
@@ -604,6 +610,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             try
             {
                 FlickrAPI ObjFlickrUtility = new FlickrAPI();
+                // The collection DoWork made for this page: the queued adds and clear go to it,
+                // so a later page's collection never gets this page's photos.
+                ObservableCollection<Photo> photos = obsCollectionPhotostream;
                 string URLstr = string.Concat(FlickrVariables.FlickrAPIURL, FlickrVariables.ApiKey, "&date=", date, "&", "method=", ExploreApiMethodName, "&per_page=", FlickrVariables.PageLimit, "&page=", pagenum);
                 string response = ObjFlickrUtility.MakeWebRequest(URLstr);
                 // A failed connection resets the shared paging counters to "0" so that DoWork's
@@ -664,7 +673,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                 // The connection is checked after each photo's size request,
                                 // because it can drop partway through a page. Clearing the
                                 // collection on the dispatcher also throws away the photos already
-                                // added for this page.
+                                // added for this page, and the rest of the page is not requested.
                                 if (FlickrVariables.NetStatus == false)
                                 {
                                     FlickrVariables.Page = "0";
@@ -673,9 +682,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                     FlickrVariables.Total = "0";
                                     _dispatcher.BeginInvoke(DispatcherPriority.Input, new workerdelegate(() =>
                                     {
-                                        if (obsCollectionPhotostream.Count > 0)
+                                        if (photos.Count > 0)
                                         {
-                                            obsCollectionPhotostream.Clear();
+                                            photos.Clear();
                                         }
                                     }
                                     ));
@@ -688,6 +697,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                             m_AggregateTileViewModel.PanelList[0] = this;
                                         }
                                     }
+                                    break;
                                 }
                                 else
                                 {
@@ -763,7 +773,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                         // changed on its dispatcher thread.
                                         workerdelegate temp2 = new workerdelegate(() =>
                                         {
-                                            obsCollectionPhotostream.Add(tempPhoto);
+                                            photos.Add(tempPhoto);
                                             OnPropertyChanged("ExploreCollection");
                                             // The panel is only replaced while Explore is still
                                             // the active process. This stops a load that finishes
@@ -909,6 +919,13 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 // are caught inside DoWork, so this handler still runs.
                 worker = null;
                 OnPropertyChanged("ViewPagination");
+                // A date picked during the load is fetched once the load's queued adds have run.
+                if (m_PendingDate != null)
+                {
+                    object date = m_PendingDate;
+                    m_PendingDate = null;
+                    _dispatcher.BeginInvoke(DispatcherPriority.Input, new workerdelegate(() => StartDate(date)));
+                }
             }
             catch (Exception ex)
             {

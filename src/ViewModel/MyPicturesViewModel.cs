@@ -316,6 +316,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             {
                 DirectoryInfo di = new DirectoryInfo(Location);
                 int shownCount = 0;
+                // The list this load made. A newer load replaces it, and then this load's queued
+                // adds do nothing, so the two loads' files never mix.
+                ObservableCollection<FileDetail> files = FilesList;
                 // "*.*" lists only the top level of the folder, with no subfolders. Non-image
                 // files are dropped by IsValidImage.
                 foreach (FileInfo fi in di.GetFiles(DirectoryTypeString))
@@ -327,6 +330,10 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                         FileDetail file = new FileDetail { FileName = fi.Name.Split('.')[0], FilePath = fi.FullName };
                         workerdelegate addFile = new workerdelegate(() =>
                         {
+                            if (files != FilesList)
+                            {
+                                return;
+                            }
                             FilesList.Add(file);
                             OnPropertyChanged(FilesListString);
                             if (FilesList != null && FlickrVariables.ProcessFlag == "MyPictures" && FilesList.Count > 0)
@@ -464,21 +471,24 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                     // Only the library's first location is read, so pictures stored in its other
                     // locations are not listed.
                     GetListOfFiles(shellLibraries[0].Path);
+                    shellLibraries.Dispose();
                 }
-                // The adds are queued with BeginInvoke, so this count reflects only the adds the
-                // dispatcher has run so far. The empty-list branch below relies on that same
-                // moment.
-                m_TotalItems = FilesList.Count;
-                if (FilesList.Count == 0)
+                // The adds are queued with BeginInvoke, so the count is taken on the dispatcher
+                // after them: queued work of one priority runs in order.
+                _dispatcher.BeginInvoke(DispatcherPriority.Input, new workerdelegate(() =>
                 {
-                    ViewMyPictures = Visibility.Collapsed;
-                    ViewNoPictures = Visibility.Visible;
-                    ViewSlideshowBtn = Visibility.Hidden;
-                    if (FlickrVariables.ProcessFlag == "MyPictures")
+                    m_TotalItems = FilesList.Count;
+                    if (FilesList.Count == 0)
                     {
-                        m_AggregateViewModel.PanelList[0] = this;
+                        ViewMyPictures = Visibility.Collapsed;
+                        ViewNoPictures = Visibility.Visible;
+                        ViewSlideshowBtn = Visibility.Hidden;
+                        if (FlickrVariables.ProcessFlag == "MyPictures")
+                        {
+                            m_AggregateViewModel.PanelList[0] = this;
+                        }
                     }
-                }
+                }));
             }
             catch (Exception ex) { CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex); }
         }

@@ -635,6 +635,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             string sFullPath = FlickrVariables.FlickrAPIURL, 
                 tempSign = FlickrVariables.ApiSecret + "api_key" + FlickrVariables.ApiKey + "auth_token" + FlickrVariables.Token + "method" + FlickrYourPhotoMethodName + "page" + pagenum + "per_page" + FlickrVariables.PageLimit + UserIDString + user_id, 
                 xmlRspString;
+            // The collection DoWork made for this page: the queued adds and clear go to it, so a
+            // later page's collection never gets this page's photos.
+            ObservableCollection<Photo> photos = obsCollectionPhotostream;
             try
             {
                 // The URL order does not matter, but its parameter values must be the same as
@@ -693,8 +696,8 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                 tempPhoto.Id = node.Attributes["id"].Value.ToString();
                                 List<Sizes> list = fAPI.GetPhotoSizes(tempPhoto.Id);
                                 // The network status is checked again after each per-photo size
-                                // request. A drop part way through a page zeroes the counters and
-                                // clears the list, but the loop goes on to the remaining nodes.
+                                // request. A drop part way through a page zeroes the counters,
+                                // clears the list and ends the loop.
                                 if (FlickrVariables.NetStatus == false)
                                 {
                                     FlickrVariables.Page = "0";
@@ -707,9 +710,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                     // after this method returns.
                                     _dispatcher.BeginInvoke(DispatcherPriority.Input, new workerdelegate(delegate
                                     {
-                                        if ((obsCollectionPhotostream != null) && (obsCollectionPhotostream.Count > 0))
+                                        if ((photos != null) && (photos.Count > 0))
                                         {
-                                            obsCollectionPhotostream.Clear();
+                                            photos.Clear();
                                         }
                                     }
                                     ));
@@ -718,7 +721,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                     {
                                         ((m_AggregateViewModel).PanelList[0]) = this;
                                     }
-
+                                    break;
                                 }
                                 else
                                 {
@@ -799,7 +802,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                     // photos are still being fetched.
                                     _dispatcher.BeginInvoke(DispatcherPriority.Input, new workerdelegate(delegate
                                     {
-                                        obsCollectionPhotostream.Add(tempPhoto);
+                                        photos.Add(tempPhoto);
                                         // The collection was replaced by DoWork without
                                         // notification, so the property is raised after each Add
                                         // to make the view bind to the current instance.

@@ -413,6 +413,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             {
                 try
                 {
+                    // The slideshow stops when it is left; the next InitialiseRightSideView starts
+                    // it again.
+                    PauseSlideSlow();
                     if (PanelList.ElementAt(1) != null)
                     {
                         // The instance is looked up by name and not taken from this, so the

@@ -968,7 +968,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                     EmptyErrorText = objApi.RetrieveCultureInfo(ImagecannotbeEmptyString);
                     errorString= objApi.RetrieveCultureInfo(ImagecannotbeEmptyString);
                 }
-                else if (!m_Image.ToString().ToLower().Contains(".jpg") && !m_Image.ToString().ToLower().Contains(".bmp") && !m_Image.ToString().ToLower().Contains(".jpeg") && !m_Image.ToString().ToLower().Contains(".png"))
+                else if (!m_Image.ToString().ToLower().EndsWith(".jpg") && !m_Image.ToString().ToLower().EndsWith(".bmp") && !m_Image.ToString().ToLower().EndsWith(".jpeg") && !m_Image.ToString().ToLower().EndsWith(".png"))
                 {
                     TypeErrorText = objApi.RetrieveCultureInfo(ImageTypeString);
                     errorString = objApi.RetrieveCultureInfo(ImageTypeString);
@@ -1352,15 +1352,14 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                 // and the upload is skipped after the exception is logged.
                                 string strTag = ((UploadCommandParameters)Parameter).Tags.ToString();
 
-                                objUpload.UploadPhoto(((UploadCommandParameters)Parameter).Image, ((UploadCommandParameters)Parameter).Title, ((UploadCommandParameters)Parameter).Description, strTag, IsPublic, IsFriend, IsFamily);
+                                bool uploaded = objUpload.UploadPhoto(((UploadCommandParameters)Parameter).Image, ((UploadCommandParameters)Parameter).Title, ((UploadCommandParameters)Parameter).Description, strTag, IsPublic, IsFriend, IsFamily);
 
 
                                 UploadResult = Uploader.UploadResult;             
 
-                                // Because of the "||" this condition holds for every value, so the
-                                // form is always reset after an upload call and the else branch
-                                // never runs.
-                                if (UploadResult != string.Empty || UploadResult !=null)
+                                // Only an upload the service accepted resets the form; a failed
+                                // one keeps it, with the failure message, for another try.
+                                if (uploaded)
                                 {
                                   
                                     Title = string.Empty;
@@ -1398,8 +1397,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                     }
                                     else
                                     {
-                                        UploadResult = objApi.RetrieveCultureInfo(CultureUploadSuccess);
+                                        UploadResult = objApi.RetrieveCultureInfo(FlickrVariables.NetConnectionString);
                                     }
+                                    UploadEnabled = true;
 
                                 }
                             }
@@ -1427,6 +1427,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             {
 
                 CLog.writeException(exp.Message, exp.TargetSite.ToString(), exp, 0, null, null);
+                UploadResult = objApi.RetrieveCultureInfo(Uploader.UploadFailureString);
                 UploadEnabled = true;
             }
 

@@ -55,7 +55,7 @@ namespace Microsoft.WindowsAPICodePack.Shell
     }
 
     /// <summary>A library: the folders it holds.</summary>
-    public class ShellLibrary : IEnumerable<ShellFileSystemFolder>
+    public class ShellLibrary : IEnumerable<ShellFileSystemFolder>, IDisposable
     {
         private readonly List<ShellFileSystemFolder> m_Folders;
 
@@ -90,6 +90,11 @@ namespace Microsoft.WindowsAPICodePack.Shell
         IEnumerator IEnumerable.GetEnumerator()
         {
             return GetEnumerator();
+        }
+
+        /// <summary>Releases the library; this stand-in holds nothing to release.</summary>
+        public void Dispose()
+        {
         }
     }
 }
