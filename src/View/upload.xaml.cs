@@ -51,7 +51,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
 				UploadResult.Text = string.Empty;
 				ImageError.Text = string.Empty;
 				OpenFileDialog dialog = new OpenFileDialog();
-				// File should be in png/jpg/jpeg/bmp/gif depends on this extension.
+				// File should be in png/jpg/jpeg/bmp: the filter lists only those types.
                 dialog.DefaultExt = DefaultFileType;
                 dialog.Filter = FileFilter;
 

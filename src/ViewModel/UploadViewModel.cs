@@ -1358,7 +1358,8 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                 UploadResult = Uploader.UploadResult;             
 
                                 // Only an upload the service accepted resets the form; a failed
-                                // one keeps it, with the failure message, for another try.
+                                // one keeps the title, description, tags and privacy choice, and
+                                // shows the failure message.
                                 if (uploaded)
                                 {
                                   
