@@ -9,7 +9,7 @@ using System.Xml.Linq;
 using Evritra.SimpleTapAddOns.FlickrNS.Model;
 using Xunit;
 
-/// <summary>The jobs that talk to the photo service, through the tile's FlickrAPI and Uploader.</summary>
+/// <summary>Sign-in, upload and photo details against the photo service, through the tile's FlickrAPI and Uploader.</summary>
 public class ServiceTests : IClassFixture<TileFixture>, IDisposable
 {
     private readonly TileFixture m_Tile;

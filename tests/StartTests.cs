@@ -1,7 +1,7 @@
 using Evritra.SimpleTapAddOns.FlickrNS.Model;
 using Xunit;
 
-/// <summary>Job 1, the start: the host's string table reaches the tile.</summary>
+/// <summary>The start: the host's string table reaches the tile.</summary>
 public class StartTests : IClassFixture<TileFixture>
 {
     [Fact]
