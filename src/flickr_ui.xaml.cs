@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Forms;
 using System.Windows.Media.Animation;
+using Evritra.SimpleTapAddOns.FlickrNS.Model;
 using Evritra.SimpleTapAddOns.FlickrNS.ViewModel;
 using Evritra.TVT.Core.Logging;
 
@@ -48,9 +49,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS
                 // depends on state that this instance shares.
                 FlickrViewModel objViewModel = new FlickrViewModel();
 
-                // With the panel expanded, 400 pixels are set aside for it. On a 1920-pixel-wide
-                // monitor that leaves 1520.
-                int intScreenWidth = SystemInformation.PrimaryMonitorSize.Width - 400;
+                // With the panel expanded, MonitorSize (400 pixels) is set aside for it. On a
+                // 1920-pixel-wide monitor that leaves 1520.
+                int intScreenWidth = SystemInformation.PrimaryMonitorSize.Width - FlickrVariables.MonitorSize;
                 // The height is read but never passed on. Only the width affects the rectangles.
                 int intScreenHeight = SystemInformation.PrimaryMonitorSize.Height;
 

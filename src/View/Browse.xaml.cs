@@ -22,7 +22,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
         /// hosted control.
         /// </summary>
         private static readonly System.Guid SID_SWebBrowserApp =
-    new System.Guid("0002DF05-0000-0000-C000-000000000046");
+    new System.Guid(FlickrVariables.GUIDSWebBrowserApp);
 
         /// <summary>
         /// Set when Unloaded has disposed the browser, so that Loaded renews it.
@@ -34,7 +34,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
         /// native browser object.
         /// </summary>
         [
-ComImport, Guid("6d5140c1-7436-11ce-8034-00aa006009fa"),
+ComImport, Guid(FlickrVariables.GUIDFromCOM),
 InterfaceType(ComInterfaceType.InterfaceIsIUnknown)
 ]
         internal interface IServiceProvider

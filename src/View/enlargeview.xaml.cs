@@ -100,13 +100,13 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
         /// COM IServiceProvider declared locally. QueryService returns the requested service
         /// interface as an IUnknown object.
         /// </summary>
-        [ComImport, Guid("6d5140c1-7436-11ce-8034-00aa006009fa"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
+        [ComImport, Guid(FlickrVariables.GUIDFromCOM), InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
         internal interface IServiceProvider
         {
             [return: MarshalAs(UnmanagedType.IUnknown)]
             object QueryService(ref Guid guidService, ref Guid riid);
         }
 
-        private readonly static Guid SID_SWebBrowserApp = new Guid("0002DF05-0000-0000-C000-000000000046");
+        private readonly static Guid SID_SWebBrowserApp = new Guid(FlickrVariables.GUIDSWebBrowserApp);
     }
 }

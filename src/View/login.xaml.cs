@@ -375,11 +375,11 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
         /// This GUID and the COM interface below let code query the browser's native service
         /// provider.
         /// </summary>
-        private static readonly Guid SID_SWebBrowserApp = new Guid("0002DF05-0000-0000-C000-000000000046");
+        private static readonly Guid SID_SWebBrowserApp = new Guid(FlickrVariables.GUIDSWebBrowserApp);
 
         [ComImport]
         [InterfaceType(ComInterfaceType.InterfaceIsIUnknown)]
-        [Guid("6d5140c1-7436-11ce-8034-00aa006009fa")]
+        [Guid(FlickrVariables.GUIDFromCOM)]
         internal interface IServiceProvider
         {
             [return: MarshalAs(UnmanagedType.IUnknown)]

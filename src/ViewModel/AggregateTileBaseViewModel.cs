@@ -439,7 +439,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
         /// <summary>
         /// Opacity value.
         /// </summary>
-        private string m_Opacity = "0.3";
+        private string m_Opacity = FlickrVariables.DullOpacity;
 
         /// <summary>
         /// Gets or sets Opacity.
@@ -653,9 +653,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             nscreenWidth = System.Windows.Forms.SystemInformation.PrimaryMonitorSize.Width;
             nScreenHeight = System.Windows.Forms.SystemInformation.PrimaryMonitorSize.Height - CntActualScreenHeight;
 
-            // The right panel gets the screen width less 400. Example: a screen 1024 wide gives
-            // 624, then UserControlWidth 584 and UserWrapWidth 544.
-            nrightRectangleWidth = nscreenWidth - 400;
+            // The right panel gets the screen width less MonitorSize (400). Example: a screen 1024
+            // wide gives 624, then UserControlWidth 584 and UserWrapWidth 544.
+            nrightRectangleWidth = nscreenWidth - FlickrVariables.MonitorSize;
             constantUserControlWidth = nrightRectangleWidth - CntInitialUserControlWidth;
             constantUserWrapWidth = nrightRectangleWidth - CntInitialUserWrapWidth;
             RightRectangleWidth = nrightRectangleWidth;
@@ -1117,7 +1117,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                             // Overwritten two lines below, so the final message is the localized
                             // "NotSignedin" label.
                             ViewModel.LoginMessage = FlickrVariables.Username;
-                            ViewModel.Opacity = "0.3";
+                            ViewModel.Opacity = FlickrVariables.DullOpacity;
                             ViewModel.LoginMessage = objAPI.RetrieveCultureInfo("NotSignedin");
                             ViewModel.LoginUserName = "";
                             ViewModel.LoginButton = objAPI.RetrieveCultureInfo("SignIn");

@@ -235,7 +235,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
         /// Index of the size entry that is preselected in the combo box. The setter raises no
         /// change notification.
         /// </summary>
-        private int m_CmbSelectedItem = 3;
+        private int m_CmbSelectedItem = FlickrVariables.ComboboxDefaultItem;
         public int CmbSelectedItem
         {
             get { return m_CmbSelectedItem; }
@@ -243,9 +243,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
         }
 
         /// <summary>
-        /// Read-only. It is fixed at 435 because no setter exists.
+        /// Read-only. It is fixed at EnlargeImageSize because no setter exists.
         /// </summary>
-        private int m_EnlargeImageSize = 435;
+        private int m_EnlargeImageSize = FlickrVariables.EnlargeImageSize;
         /// <summary>
         /// Represents EnlargeImageSize, bound to Width property of Image control used to
         /// display image on EnlargeSize.
@@ -256,9 +256,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
         }
 
         /// <summary>
-        /// Read-only. It is fixed at 50 because no setter exists.
+        /// Read-only. It is fixed at EnlargeBrowserHeight because no setter exists.
         /// </summary>
-        private int m_EnlargeBrowserHeight = 50;
+        private int m_EnlargeBrowserHeight = FlickrVariables.EnlargeBrowserHeight;
         /// <summary>
         /// Represents EnlargeBrowserHeight, bound to Height property of Border control used to
         /// position the ListBox control, used to display image collection.
@@ -537,9 +537,10 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                         FlickrViewModel objFlickr = GetViewModelObjects("FlickrViewModel") as FlickrViewModel;
                         if (objFlickr != null)
                         {
-                            // The list views use the primary screen width less 400, passed with
-                            // true. This pairs with the full-width call made when opening upload.
-                            int width = (SystemInformation.PrimaryMonitorSize.Width - 400);
+                            // The list views use the primary screen width less MonitorSize,
+                            // passed with true. This pairs with the full-width call made when
+                            // opening upload.
+                            int width = (SystemInformation.PrimaryMonitorSize.Width - FlickrVariables.MonitorSize);
                             objFlickr.SetRectangleWidth(width, true);
                         }
                     }
@@ -573,22 +574,22 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 // Any unknown label falls back to the 500 medium size.
                 switch (param1)
                 {
-                    case "75*75":
+                    case FlickrVariables.SquareSize:
                         DownloadImage = DownloadPath.SquareSource;
                         break;
-                    case "75*100":
+                    case FlickrVariables.ThumbSize:
                         DownloadImage = DownloadPath.ThumbSource;
                         break;
-                    case "180*240":
+                    case FlickrVariables.SmallSize:
                         DownloadImage = DownloadPath.SmallSource;
                         break;
-                    case "375*500":
+                    case FlickrVariables.MediumSize:
                         DownloadImage = DownloadPath.Medium500Source;
                         break;
-                    case "480*640":
+                    case FlickrVariables.Medium640Size:
                         DownloadImage = DownloadPath.Medium640Source;
                         break;
-                    case "750*1000":
+                    case FlickrVariables.LargeSize:
                         DownloadImage = DownloadPath.LargeSource;
                         break;
                     default:

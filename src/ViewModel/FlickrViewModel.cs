@@ -461,7 +461,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             try
             {
                 m_AggregateTileViewModel.IsEnabled = false;
-                m_AggregateTileViewModel.Opacity = "0.3";
+                m_AggregateTileViewModel.Opacity = FlickrVariables.DullOpacity;
                 this.OnPropertyChanged("Opacity");
                 m_AggregateTileViewModel.LoginMessage = objAPI.RetrieveCultureInfo("NotSignedin");
                 this.OnPropertyChanged("LoginMessage");
@@ -497,9 +497,10 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 if (PanelList != null)
                 {
                     primaryScreenWidth = System.Windows.Forms.SystemInformation.PrimaryMonitorSize.Width;
-                    // 70 pixels are taken off the monitor height before the container margin. For
-                    // a 1080 monitor that leaves 1010, and the container height below becomes 990.
-                    primaryScreenHeight = System.Windows.Forms.SystemInformation.PrimaryMonitorSize.Height - 70;
+                    // ScreenHeight (70 pixels) is taken off the monitor height before the container
+                    // margin. For a 1080 monitor that leaves 1010, and the container height below
+                    // becomes 990.
+                    primaryScreenHeight = System.Windows.Forms.SystemInformation.PrimaryMonitorSize.Height - FlickrVariables.ScreenHeight;
 
                     // The sizes go to the instance registered under "FlickrViewModel", which need
                     // not be this one. If it is not found, nothing is resized.
@@ -521,11 +522,11 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                             this.OnPropertyChanged("IsExpanded");
                         }
                         // The three branches recognise only exact widths: the primary width less
-                        // 400, less 80 (ExpandedUserWrapWidth) or the full primary width. Any
+                        // MonitorSize, less ExpandedUserWrapWidth or the full primary width. Any
                         // other width leaves the widths as they were, but the heights below are
                         // still recalculated. With a primary width of 1920, a width of 1520 gives
                         // 1513 / 1480 / 1440 for right rectangle / user control / wrap.
-                        if (screenWidth == primaryScreenWidth - 400)
+                        if (screenWidth == primaryScreenWidth - FlickrVariables.MonitorSize)
                         {
                             objFlickrViewModel.m_AggregateTileViewModel.RightRectangleWidth = screenWidth - ExpandedRightRectangleWidth;
                             objFlickrViewModel.m_AggregateTileViewModel.UserControlWidth = screenWidth - ExpandedUserControlWidth;

@@ -39,7 +39,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             private string m_BackToolTip = "Back";
             ObservableCollection<Photo> m_slideshowCollection = new ObservableCollection<Photo>();
             ObservableCollection<FileDetail> m_FileCollection = new ObservableCollection<FileDetail>();
-            private int m_SlideShowImageSize = 475;
+            private int m_SlideShowImageSize = FlickrVariables.SlideShowImageSize;
             private DispatcherTimer TimerClock;
             private int setindex;
             #region Command
@@ -468,9 +468,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                         FlickrViewModel objFlickrViewModel = GetViewModelObjects("FlickrViewModel") as FlickrViewModel;
                         if (objFlickrViewModel != null)
                         {
-                            // 400 pixels are held back from the primary monitor width in the
-                            // non-slideshow layout.
-                            var rectangleWidth = SystemInformation.PrimaryMonitorSize.Width - 400;
+                            // MonitorSize (400 pixels) is held back from the primary monitor
+                            // width in the non-slideshow layout.
+                            var rectangleWidth = SystemInformation.PrimaryMonitorSize.Width - FlickrVariables.MonitorSize;
                             objFlickrViewModel.SetRectangleWidth(rectangleWidth, true);
                         }
                         objSlideshowViewModel = null;
@@ -624,7 +624,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                     {
                         TimerClock = new DispatcherTimer();
                         // A fixed four-second interval between slides.
-                        TimerClock.Interval = new TimeSpan(0, 0,4); 
+                        TimerClock.Interval = new TimeSpan(0, 0, FlickrVariables.SlideshowSeconds); 
                         TimerClock.IsEnabled = true;
                         TimerClock.Tick += new EventHandler(TimerClock_Tick);
                     }

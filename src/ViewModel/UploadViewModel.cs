@@ -225,12 +225,12 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             {
 
                 // A new list is built on every read, so any change made to the returned collection
-                // is lost at the next get; the values 1 and 2 match FriendValue and FamilyValue.
+                // is lost at the next get.
                 m_TheList = new ObservableCollection<BoolStringClass>();
 
-                m_TheList.Add(new BoolStringClass { TheText =FriendString, TheValue = 1 });
+                m_TheList.Add(new BoolStringClass { TheText =FriendString, TheValue = FriendValue });
 
-                m_TheList.Add(new BoolStringClass { TheText = FamilyString, TheValue = 2 });
+                m_TheList.Add(new BoolStringClass { TheText = FamilyString, TheValue = FamilyValue });
 
                 return m_TheList;
             }
@@ -1098,9 +1098,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             bool result = true;
             try
             {
-                // 2097152 bytes is 2 MB (2 x 1024 x 1024); a file of exactly that length still
+                // UploadImageSize is 2 MB (2 x 1024 x 1024); a file of exactly that length still
                 // passes, one byte more fails.
-                if (imagesize.Length > 2097152)
+                if (imagesize.Length > FlickrVariables.UploadImageSize)
                 {
                     ImageError = objApi.RetrieveCultureInfo(CultureImageSize);
                 
