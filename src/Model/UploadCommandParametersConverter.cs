@@ -45,7 +45,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
             {
                 // Any failure, including fewer than eight values, is logged and turns the result
                 // into null.
-                CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)ex);
+                CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex);
                 objUploadCnd = null;
             }
             return objUploadCnd;

@@ -380,12 +380,12 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
             catch (WebException webEx)
             {
                 // Network errors and all other errors are both logged and both give false.
-                CLog.writeException(webEx.Message, webEx.TargetSite.ToString(), (Exception)webEx);
+                CLog.writeException(webEx.Message, webEx.TargetSite.ToString(), webEx);
                 Result = false;
             }
             catch (Exception ex)
             {
-                CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)(ex));
+                CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex);
                 Result = false;
             }
             return Result;
@@ -418,14 +418,14 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
             }
             catch (WebException webEx)
             {
-                CLog.writeException(webEx.Message, webEx.TargetSite.ToString(), (Exception)webEx);
+                CLog.writeException(webEx.Message, webEx.TargetSite.ToString(), webEx);
                 // Network failures set a connection message. Any other error sets the generic
                 // failure message.
                 UploadResult = objApi.RetrieveCultureInfo("NetConnectionMsg");
             }
             catch (Exception ex)
             {
-                CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)(ex));
+                CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex);
                 UploadResult = objApi.RetrieveCultureInfo(UploadFailureString);
             }
         }
@@ -474,12 +474,12 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
             }
             catch (WebException webEx)
             {
-                CLog.writeException(webEx.Message, webEx.TargetSite.ToString(), (Exception)webEx);
+                CLog.writeException(webEx.Message, webEx.TargetSite.ToString(), webEx);
                 UploadResult = objApi.RetrieveCultureInfo("NetConnectionMsg");
             }
             catch (Exception ex)
             {
-                CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)(ex));
+                CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex);
                 UploadResult = objApi.RetrieveCultureInfo(UploadFailureString);
             }
         }

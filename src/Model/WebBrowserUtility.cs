@@ -40,7 +40,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
             }
             catch (Exception ex)
             {
-                CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)ex);
+                CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex);
                 bind = string.Empty;
             }
             return bind;
@@ -61,7 +61,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
             }
             catch (Exception ex)
             {
-                CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)ex);
+                CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex);
             }
         }
 
@@ -88,7 +88,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
             }
             catch (Exception ex)
             {
-                CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)ex);
+                CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex);
             }
         }
 
@@ -122,7 +122,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
             }
             catch (Exception ex)
             {
-                CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)ex);
+                CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex);
             }
             return browser;
         }
@@ -159,14 +159,14 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
                 {
                     // A target that is not a WebBrowser is logged with a null exception, and its
                     // value is left unused.
-                    CLog.writeException(BrowserNull, BindSourceMethod, (Exception) null);
+                    CLog.writeException(BrowserNull, BindSourceMethod, null);
                 }
             }
             catch (Exception ex)
             {
                 // A navigation failure is only logged, so the browser keeps whatever it showed
                 // before.
-                CLog.writeException(ex.Message, ex.TargetSite.ToString(), (Exception)ex);
+                CLog.writeException(ex.Message, ex.TargetSite.ToString(), ex);
             }
         }
     }

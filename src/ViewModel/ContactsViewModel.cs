@@ -696,7 +696,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                     // below then swallows the click.
                     if (PanelList.ElementAt(1) != null)
                     {
-                        var obj = (object) GetViewModelObjects("EnlargeViewModel") as EnlargeViewModel;
+                        var obj = GetViewModelObjects("EnlargeViewModel") as EnlargeViewModel;
                         if (obj != null)
                         {
                             var enlargeViewModel = obj;
@@ -732,7 +732,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             {
                 if (PanelList.ElementAt(1) != null)
                 {
-                    var obj = (object) GetViewModelObjects("SlideshowViewModel") as SlideshowViewModel;
+                    var obj = GetViewModelObjects("SlideshowViewModel") as SlideshowViewModel;
                     if (obj != null)
                     {
                         var slideshowViewModel = obj;
@@ -741,7 +741,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                         // indexing throws and the catch logs it.
                         slideshowViewModel.SourcePath = this.PhotostreamCollection1[0].Medium500Source;
                         asme.GetMethod("InitialiseRightSideView").Invoke(slideshowViewModel, null);
-                        var obj1 = (object) GetViewModelObjects("FlickrViewModel") as FlickrViewModel;
+                        var obj1 = GetViewModelObjects("FlickrViewModel") as FlickrViewModel;
                         
                         if (obj1 != null)
                         {

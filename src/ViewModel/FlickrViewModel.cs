@@ -288,11 +288,11 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                     PanelList.Add(null);
                 }
 
-                m_Mypicviewmodel = new MyPicturesViewModel((AggregateTileBaseViewModel)this);
-                m_ExploreVM = new ExploreViewModel((AggregateTileBaseViewModel)this);
-                m_EnlargeVM = new EnlargeViewModel((AggregateTileBaseViewModel)this);
-                m_ContactVM = new ContactsViewModel((AggregateTileBaseViewModel)this);
-                m_PhotoVM = new PhotoViewModel((AggregateTileBaseViewModel)this);
+                m_Mypicviewmodel = new MyPicturesViewModel(this);
+                m_ExploreVM = new ExploreViewModel(this);
+                m_EnlargeVM = new EnlargeViewModel(this);
+                m_ContactVM = new ContactsViewModel(this);
+                m_PhotoVM = new PhotoViewModel(this);
                 m_BrowseVM = new BrowseViewModel(this);
 
                 // ProvidersList is static and shared by every instance. Only the first call fills
@@ -302,15 +302,15 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 {
                     if (ProvidersList.Count == 0)
                     {
-                        ProvidersList.Add(new CustomCollection("LoginViewModel", new LoginViewModel((AggregateTileBaseViewModel)this)));
+                        ProvidersList.Add(new CustomCollection("LoginViewModel", new LoginViewModel(this)));
                         ProvidersList.Add(new CustomCollection("ExploreViewModel", m_ExploreVM));
                         ProvidersList.Add(new CustomCollection("EnlargeViewModel", m_EnlargeVM));
                         ProvidersList.Add(new CustomCollection("PhotoViewModel", m_PhotoVM));
                         ProvidersList.Add(new CustomCollection("ContactsViewModel", m_ContactVM));
-                        ProvidersList.Add(new CustomCollection("UploadViewModel", new UploadViewModel((AggregateTileBaseViewModel)this)));
+                        ProvidersList.Add(new CustomCollection("UploadViewModel", new UploadViewModel(this)));
                         ProvidersList.Add(new CustomCollection("MyPicturesViewModel", m_Mypicviewmodel));
                         ProvidersList.Add(new CustomCollection("BrowseViewModel", m_BrowseVM));
-                        ProvidersList.Add(new CustomCollection("SlideshowViewModel", new SlideshowViewModel((AggregateTileBaseViewModel)this)));
+                        ProvidersList.Add(new CustomCollection("SlideshowViewModel", new SlideshowViewModel(this)));
 
                         // The whole provider list becomes the content of the left panel.
                         PanelList.Insert(Convert.ToInt32(PanelPosition.Left), ProvidersList);
@@ -772,7 +772,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
 
                 // The new sign-in view model takes this one as its aggregate, not the tile
                 // aggregate.
-                m_AggregateTileViewModel.PanelList[Convert.ToInt32(PanelPosition.Right)] = new LoginViewModel((AggregateTileBaseViewModel)this);
+                m_AggregateTileViewModel.PanelList[Convert.ToInt32(PanelPosition.Right)] = new LoginViewModel(this);
             }
             catch (Exception ex)
             {

@@ -242,7 +242,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 // below logs it.
                 if (obj != null && PanelList.ElementAt(1) != null)
                 {
-                       enlargeObj = (object)GetViewModelObjects("EnlargeViewModel") as EnlargeViewModel;
+                       enlargeObj = GetViewModelObjects("EnlargeViewModel") as EnlargeViewModel;
                         if (enlargeObj != null)
                         {
                             EnlargeViewModel obj2 = enlargeObj as EnlargeViewModel;
@@ -271,7 +271,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             {
                 if (PanelList.ElementAt(1) != null)
                 {
-                    object enlargeObj = (object)GetViewModelObjects("SlideshowViewModel") as SlideshowViewModel;
+                    object enlargeObj = GetViewModelObjects("SlideshowViewModel") as SlideshowViewModel;
                     if (enlargeObj != null)
                     {
                         Type type = enlargeObj.GetType();
@@ -282,7 +282,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                         // As with enlarge, this depends on the method name on SlideshowViewModel
                         // staying InitialiseRightSideView.
                         type.GetMethod("InitialiseRightSideView").Invoke(obj2, null);
-                        FlickrViewModel flickrobj = (object)GetViewModelObjects("FlickrViewModel") as FlickrViewModel;
+                        FlickrViewModel flickrobj = GetViewModelObjects("FlickrViewModel") as FlickrViewModel;
                         if (flickrobj != null)
                         {
                             // The expander is collapsed but left usable so the user can reopen it
@@ -292,7 +292,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                             // This is the primary monitor's width in pixels, taken from Windows
                             // Forms. It lets the Flickr view size its rectangle to the full
                             // screen.
-                            Int32 width = (Int32)System.Windows.Forms.SystemInformation.PrimaryMonitorSize.Width;
+                            Int32 width = System.Windows.Forms.SystemInformation.PrimaryMonitorSize.Width;
                             flickrobj.SetRectangleWidth(width, false);
                             flickrobj = null;
                         }
