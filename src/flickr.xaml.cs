@@ -119,11 +119,11 @@ namespace Evritra.SimpleTapAddOns.FlickrNS
                     aggViewModel.SetIsEnabled();
                     // The key must match the one stored in ProvidersList on the signed-out path,
                     // and the cast assumes that entry is a FlickrViewModel.
-                    FlickrViewModel query = (FlickrViewModel)aggViewModel.GetViewModelObjects("FlickrViewModel");
-                    query.IsExpanded = true;
+                    FlickrViewModel registeredViewModel = (FlickrViewModel)aggViewModel.GetViewModelObjects("FlickrViewModel");
+                    registeredViewModel.IsExpanded = true;
                     aggViewModel.IsExpanded = true;
-                    control.DataContext = query;
-                    query.InitialisePanelView();
+                    control.DataContext = registeredViewModel;
+                    registeredViewModel.InitialisePanelView();
                 }
                 else
                 {

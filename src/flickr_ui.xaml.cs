@@ -52,8 +52,6 @@ namespace Evritra.SimpleTapAddOns.FlickrNS
                 // With the panel expanded, MonitorSize (400 pixels) is set aside for it. On a
                 // 1920-pixel-wide monitor that leaves 1520.
                 int intScreenWidth = SystemInformation.PrimaryMonitorSize.Width - FlickrVariables.MonitorSize;
-                // The height is read but never passed on. Only the width affects the rectangles.
-                int intScreenHeight = SystemInformation.PrimaryMonitorSize.Height;
 
                 // When there are no panels, nothing is resized and the call below is skipped.
                 if (objViewModel.PanelList != null && objViewModel.PanelList.Count > 0)
@@ -82,7 +80,6 @@ namespace Evritra.SimpleTapAddOns.FlickrNS
                 // With the panel collapsed, only CntScreenWidth, 80 pixels, is reserved. On a
                 // 1920-pixel-wide monitor that leaves 1840.
                 int intScreenWidth = SystemInformation.PrimaryMonitorSize.Width - CntScreenWidth;
-                int intScreenHeight = SystemInformation.PrimaryMonitorSize.Height;
 
                 if (objViewModel.PanelList != null && objViewModel.PanelList.Count > 0)
                 {

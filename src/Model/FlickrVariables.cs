@@ -299,9 +299,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
         public const string LoginCmdParams = "InitialiseRightSideView,LoginViewModel";
         public const string LoginHomeCmdParams = "InitialiseRightSideView,LoginViewModel";
         /// <summary>
-        /// The value is " : " with spaces around the colon, despite the name.
+        /// The value is " : ", a colon with spaces around it.
         /// </summary>
-        public const string HiphenString = " : ";
+        public const string ColonString = " : ";
         public const string CulturePerPage = "PerPage";
         public const string CultureExplore = "Explore";
         public const string CultureLibrary = "Library";

@@ -206,13 +206,13 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
                 Encoding bodyEncoding = Encoding.GetEncoding(EncodingType);
 
                 // A fresh GUID is used so the boundary does not show up inside the image bytes.
-                string Bn = Guid.NewGuid().ToString();
+                string boundaryToken = Guid.NewGuid().ToString();
                 // For a token X, each part starts with "--X" and the body ends with "--X--".
-                string Boundary = DoubleHiphenString + Bn;
-                string EndBoundary = DoubleHiphenString + Bn + DoubleHiphenString;
+                string Boundary = DoubleHiphenString + boundaryToken;
+                string EndBoundary = DoubleHiphenString + boundaryToken + DoubleHiphenString;
 
                 HttpWebRequest objRequest = (HttpWebRequest)HttpWebRequest.Create(FlickrVariables.FlickrUploadURL);
-                objRequest.ContentType = MultipartBoundary + Bn;
+                objRequest.ContentType = MultipartBoundary + boundaryToken;
                 StringBuilder objBuilder = new StringBuilder();
 
                  // Append Api Key Parameter
@@ -344,9 +344,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
                         // length given, the whole body has been sent once it is written.
                         using (HttpWebResponse objResponse = (HttpWebResponse)objRequest.GetResponse())
                         {
-                            using (StreamReader stream2 = new StreamReader(objResponse.GetResponseStream()))
+                            using (StreamReader reader = new StreamReader(objResponse.GetResponseStream()))
                             {
-                                UploadResult = stream2.ReadToEnd();
+                                UploadResult = reader.ReadToEnd();
 
                                 XmlDocument xDoc = new XmlDocument();
                                 xDoc.LoadXml(UploadResult);

@@ -141,13 +141,13 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
                 if (browser != null)
                 {
                     // Null, empty and non-string values all fall through to the blank page.
-                    string tempString = e.NewValue as string;
+                    string html = e.NewValue as string;
                     // Null and empty are not passed on. A single space is navigated to instead,
                     // which clears the page.
-                    if (tempString != null && tempString != string.Empty)
+                    if (html != null && html != string.Empty)
                     {
                         // if the new value for the source property is something, set it
-                        browser.NavigateToString(tempString);
+                        browser.NavigateToString(html);
                     }
                     else
                     {

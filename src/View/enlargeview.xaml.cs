@@ -9,12 +9,11 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
     /// <summary>Interaction logic for EnlargeView.xaml</summary>
     public partial class EnlargeView : System.Windows.Controls.UserControl
     {
-        private sealed class AnchorExture
+        private sealed class AnchorTarget
         {
             public mshtml.HTMLAnchorElement anchor;
-            public bool bm()
+            public bool SetSelfTarget()
             {
-                string url = anchor.href;
                 anchor.target = "_self";
                 return true;
             }

@@ -108,8 +108,6 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
             {
                 // The frob request is signed by hashing the secret followed by each parameter name
                 // and value, sorted by name. Here that is api_key and then method.
-                string url1 = FlickrVariables.FrobURL;
-
                 // This string must list exactly the parameters sent in the URL below, in the same
                 // order, or the signature will not match.
                 string inputString = FlickrVariables.ApiSecret +
@@ -117,7 +115,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
                                      FlickrVariables.ApiKey +
                                      "methodflickr.auth.getfrob";
 
-                string getFrobUrlString = url1 +
+                string getFrobUrlString = FlickrVariables.FrobURL +
                                           FlickrVariables.ApiKey +
                                           "&method=flickr.auth.getfrob&api_sig=" +
                                           objApi.GetMD5Hash(inputString);
@@ -152,35 +150,33 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
 
                     // Login to my flickr account & navigate to the service page > Explore
 
-                    string url2 = FlickrVariables.FlickrAuthURL;
-
                     // Sorted order is api_key, frob, then perms. PermsWirteString is the name
                     // "perms" joined to the value "write".
-                    string inputString2 = FlickrVariables.ApiSecret +
-                                          "api_key" +
-                                          FlickrVariables.ApiKey +
-                                          "frob" +
-                                          frob +
-                                          PermsWirteString;
+                    string authInputString = FlickrVariables.ApiSecret +
+                                             "api_key" +
+                                             FlickrVariables.ApiKey +
+                                             "frob" +
+                                             frob +
+                                             PermsWirteString;
 
                     // This is kept in a field so that myBrowser_Navigating can return to it after
                     // the site sends the browser to its home page.
-                    urlAuthenticate2 = url2 +
-                                       FlickrVariables.ApiKey +
-                                       "&frob=" +
-                                       frob +
-                                       "&perms=write&api_sig=" +
-                                       objApi.GetMD5Hash(inputString2);
+                    urlAuthenticate = FlickrVariables.FlickrAuthURL +
+                                      FlickrVariables.ApiKey +
+                                      "&frob=" +
+                                      frob +
+                                      "&perms=write&api_sig=" +
+                                      objApi.GetMD5Hash(authInputString);
                     // The response to this request is thrown away. Only the browser navigation
                     // that follows matters.
-                    objApi.MakeWebRequest(urlAuthenticate2);
+                    objApi.MakeWebRequest(urlAuthenticate);
                     if (!FlickrVariables.NetStatus)
                     {
-                        myBrowser.Navigate(new Uri(urlAuthenticate2));
+                        myBrowser.Navigate(new Uri(urlAuthenticate));
                     }
                     else
                     {
-                        myBrowser.Navigate(new Uri(urlAuthenticate2));
+                        myBrowser.Navigate(new Uri(urlAuthenticate));
                     }
                 }
             }
@@ -301,7 +297,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
                 // Only this one exact URL is redirected.
                 if (e.Uri.ToString() == FlickrVariables.FlickrNewlyAuthURL.ToLower())
                 {
-                    myBrowser.Navigate(new Uri(urlAuthenticate2));
+                    myBrowser.Navigate(new Uri(urlAuthenticate));
                 }
             }
             catch (Exception ex)
@@ -368,7 +364,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.View
         /// Set when Unloaded has disposed the browser, so that Loaded renews it.
         /// </summary>
         private bool m_BrowserDisposed;
-        private string urlAuthenticate2 = string.Empty;
+        private string urlAuthenticate = string.Empty;
         private FlickrAPI objApi = new FlickrAPI();        
 
         /// <summary>

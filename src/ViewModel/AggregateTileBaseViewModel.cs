@@ -721,10 +721,10 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 // The handler is copied to a local, so a handler removed on another thread between
                 // the check and the call cannot leave a null delegate. Exceptions thrown by
                 // handlers are logged and swallowed, so a property setter never throws from here.
-                PropertyChangedEventHandler ps = PropertyChanged;
-                if (ps != null)
+                PropertyChangedEventHandler handler = PropertyChanged;
+                if (handler != null)
                 {
-                    ps(this, new PropertyChangedEventArgs(propertyName));
+                    handler(this, new PropertyChangedEventArgs(propertyName));
                 }
             }
             catch (Exception ex)
@@ -834,13 +834,13 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                             AggregateTileBaseViewModel aggregateTileBaseViewModel = null;
                             if (collection != null)
                             {
-                                foreach (CustomCollection temp in collection)
+                                foreach (CustomCollection entry in collection)
                                 {
                                     // The key match is exact and case-sensitive, and the first
                                     // match wins. If nothing matches, nothing is invoked.
-                                    if (temp.Key == result[1].ToString())
+                                    if (entry.Key == result[1].ToString())
                                     {
-                                        aggregateTileBaseViewModel = temp.Value;
+                                        aggregateTileBaseViewModel = entry.Value;
                                         break;
                                     }
                                 }
@@ -869,18 +869,18 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                     
                         if (argumentpassed.ToString() != null)
                         {
-                            string ss = ((UploadCommandParameters)(argumentpassed)).ClassName;
-                            result = ss.ToString().Split(new[] { ',' });
+                            string className = ((UploadCommandParameters)(argumentpassed)).ClassName;
+                            result = className.ToString().Split(new[] { ',' });
                         }
                     
                         AggregateTileBaseViewModel aggregateTileBaseViewModel = null;
                         if (collection != null)
                         {
-                            foreach (CustomCollection temp in collection)
+                            foreach (CustomCollection entry in collection)
                             {
-                                if (temp.Key == result[1].ToString())
+                                if (entry.Key == result[1].ToString())
                                 {
-                                    aggregateTileBaseViewModel = temp.Value;
+                                    aggregateTileBaseViewModel = entry.Value;
                                     break;
                                 }
                             }
@@ -1016,11 +1016,11 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 // Returns null when no key matches. It also returns null when slot 1 is missing or
                 // is not the registry, in which case the exception is logged.
                 ObservableCollection<CustomCollection> collection = (ObservableCollection<CustomCollection>)PanelList.ElementAt(1);
-                foreach (CustomCollection temp1 in collection)
+                foreach (CustomCollection entry in collection)
                 {
-                    if (temp1.Key == viewModelName)
+                    if (entry.Key == viewModelName)
                     {
-                        viewModelObj = temp1.Value;
+                        viewModelObj = entry.Value;
                         break;
                     }
                 }
@@ -1043,17 +1043,17 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             // signed-in state, so views bound to either one show the same labels.
             try
             {
-                FlickrViewModel FlashControlviewModel = GetViewModelObjects("FlickrViewModel") as FlickrViewModel;
+                FlickrViewModel flickrViewModel = GetViewModelObjects("FlickrViewModel") as FlickrViewModel;
 
                 // PanelList[1] throws when there are fewer than two entries, and that ends in the
                 // catch below.
                 if (PanelList[1] != null)
                 {
-                    foreach (CustomCollection temp1 in (ObservableCollection<CustomCollection>)PanelList[1])
+                    foreach (CustomCollection entry in (ObservableCollection<CustomCollection>)PanelList[1])
                     {
-                        if (temp1.Key == "FlickrViewModel")
+                        if (entry.Key == "FlickrViewModel")
                         {
-                            FlickrViewModel ViewModel = (FlickrViewModel)temp1.Value;
+                            FlickrViewModel ViewModel = (FlickrViewModel)entry.Value;
                             ViewModel.IsEnabled = true;
                             ViewModel.m_AggregateTileViewModel.IsEnabled = true;
                             ViewModel.LoginMessage = FlickrVariables.Username;
@@ -1082,9 +1082,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
 
                 // MakeHomeEnabled runs only on the first registry match, after the loop has
                 // updated every matching entry.
-                if (FlashControlviewModel != null)
+                if (flickrViewModel != null)
                 {
-                    FlashControlviewModel.MakeHomeEnabled();
+                    flickrViewModel.MakeHomeEnabled();
                 }
             }
 
@@ -1104,15 +1104,15 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             // LoginViewModel.
             try
             {
-                FlickrViewModel FlashControlviewModel = GetViewModelObjects("FlickrViewModel") as FlickrViewModel;
+                FlickrViewModel flickrViewModel = GetViewModelObjects("FlickrViewModel") as FlickrViewModel;
 
                 if (PanelList[1] != null)
                 {
-                    foreach (CustomCollection temp1 in (ObservableCollection<CustomCollection>)PanelList[1])
+                    foreach (CustomCollection entry in (ObservableCollection<CustomCollection>)PanelList[1])
                     {
-                        if (temp1.Key == "FlickrViewModel")
+                        if (entry.Key == "FlickrViewModel")
                         {
-                            FlickrViewModel ViewModel = (FlickrViewModel)temp1.Value;
+                            FlickrViewModel ViewModel = (FlickrViewModel)entry.Value;
                             ViewModel.IsEnabled = false;
                             // Overwritten two lines below, so the final message is the localized
                             // "NotSignedin" label.
@@ -1128,9 +1128,9 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 }
 
 
-                if (FlashControlviewModel != null)
+                if (flickrViewModel != null)
                 {
-                    FlashControlviewModel.MakeHomeDisabled();
+                    flickrViewModel.MakeHomeDisabled();
                 }
             }
 
@@ -1154,32 +1154,32 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 {
                     if (PanelList.ElementAt(1) != null)
                     {
-                        FlickrViewModel FlashControlviewModel = GetViewModelObjects("FlickrViewModel") as FlickrViewModel;
+                        FlickrViewModel flickrViewModel = GetViewModelObjects("FlickrViewModel") as FlickrViewModel;
                         {
-                            if (FlashControlviewModel != null)
+                            if (flickrViewModel != null)
                             {
-                                foreach (CustomCollection temp1 in (ObservableCollection<CustomCollection>)PanelList[1])
+                                foreach (CustomCollection entry in (ObservableCollection<CustomCollection>)PanelList[1])
                                 {
-                                    if (temp1.Key == "FlickrViewModel")
+                                    if (entry.Key == "FlickrViewModel")
                                     {
                                         // Every entry keyed FlickrViewModel gets the same value:
                                         // Visible for true, Hidden for false.
                                         if (isvisible)
                                         {
-                                            ((FlickrViewModel)temp1.Value).visibility = Visibility.Visible;
+                                            ((FlickrViewModel)entry.Value).visibility = Visibility.Visible;
 
                                         }
                                         else
                                         {
-                                            ((FlickrViewModel)temp1.Value).visibility = Visibility.Hidden;
+                                            ((FlickrViewModel)entry.Value).visibility = Visibility.Hidden;
 
                                         }
                                     }
                                 }
                                 // The progress bar itself is switched only on the first match.
-                                FlashControlviewModel.MakeProgressBarVisibile(isvisible);
+                                flickrViewModel.MakeProgressBarVisibile(isvisible);
                             }
-                            FlashControlviewModel = null;
+                            flickrViewModel = null;
                         }
                     }
 

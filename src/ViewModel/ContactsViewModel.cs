@@ -696,11 +696,10 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                     // below then swallows the click.
                     if (PanelList.ElementAt(1) != null)
                     {
-                        var obj = GetViewModelObjects("EnlargeViewModel") as EnlargeViewModel;
-                        if (obj != null)
+                        var enlargeViewModel = GetViewModelObjects("EnlargeViewModel") as EnlargeViewModel;
+                        if (enlargeViewModel != null)
                         {
-                            var enlargeViewModel = obj;
-                            var asme = enlargeViewModel.GetType();
+                            var type = enlargeViewModel.GetType();
                             enlargeViewModel.SourcePath = selectedPhoto.Medium500Source;
                             enlargeViewModel.DownloadPath = selectedPhoto;
                             enlargeViewModel.Title = selectedPhoto.Title.ToString();
@@ -712,7 +711,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                             // This is invoked by name through reflection. Renaming the target's
                             // InitialiseRightSideView breaks it only at run time, where it is
                             // caught and logged.
-                            asme.GetMethod("InitialiseRightSideView").Invoke(enlargeViewModel, null);
+                            type.GetMethod("InitialiseRightSideView").Invoke(enlargeViewModel, null);
                         }
                     }
                 }
@@ -732,20 +731,18 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             {
                 if (PanelList.ElementAt(1) != null)
                 {
-                    var obj = GetViewModelObjects("SlideshowViewModel") as SlideshowViewModel;
-                    if (obj != null)
+                    var slideshowViewModel = GetViewModelObjects("SlideshowViewModel") as SlideshowViewModel;
+                    if (slideshowViewModel != null)
                     {
-                        var slideshowViewModel = obj;
-                        var asme = slideshowViewModel.GetType();
+                        var type = slideshowViewModel.GetType();
                         // The slideshow starts at the first loaded photo. With none loaded,
                         // indexing throws and the catch logs it.
                         slideshowViewModel.SourcePath = this.PhotostreamCollection1[0].Medium500Source;
-                        asme.GetMethod("InitialiseRightSideView").Invoke(slideshowViewModel, null);
-                        var obj1 = GetViewModelObjects("FlickrViewModel") as FlickrViewModel;
+                        type.GetMethod("InitialiseRightSideView").Invoke(slideshowViewModel, null);
+                        var flickrViewModel = GetViewModelObjects("FlickrViewModel") as FlickrViewModel;
                         
-                        if (obj1 != null)
+                        if (flickrViewModel != null)
                         {
-                            var flickrViewModel = obj1;
                             // The rectangle is sized to the primary monitor's full width for the
                             // slideshow.
                             Int32 screenWidth = System.Windows.Forms.SystemInformation.PrimaryMonitorSize.Width;

@@ -568,11 +568,11 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
 
                 WebClient client = new WebClient();
 
-                string param1 = param.ToString();
+                string sizeLabel = param.ToString();
 
                 // The parameter is a width*height label that selects one of the photo's size URLs.
                 // Any unknown label falls back to the 500 medium size.
-                switch (param1)
+                switch (sizeLabel)
                 {
                     case FlickrVariables.SquareSize:
                         DownloadImage = DownloadPath.SquareSource;

@@ -771,7 +771,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                         // The Add and the panel refresh run on the UI thread,
                                         // because an ObservableCollection bound to WPF has to be
                                         // changed on its dispatcher thread.
-                                        workerdelegate temp2 = new workerdelegate(() =>
+                                        workerdelegate addPhoto = new workerdelegate(() =>
                                         {
                                             photos.Add(tempPhoto);
                                             OnPropertyChanged("ExploreCollection");
@@ -787,7 +787,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                                             }
                                         }
                                        );
-                                        _dispatcher.BeginInvoke(DispatcherPriority.Input, temp2);
+                                        _dispatcher.BeginInvoke(DispatcherPriority.Input, addPhoto);
                                     }
                                 }
                             }

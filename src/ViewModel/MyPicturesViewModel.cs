@@ -236,26 +236,24 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 // param must be an EventCommandParameter whose CustomParameter is a FileDetail.
                 // Any other value makes the cast throw, which is caught and logged.
                 EventCommandParameter<object, RoutedEventArgs> buttonClick = (EventCommandParameter<object, RoutedEventArgs>)param;
-                FileDetail obj = (FileDetail)buttonClick.CustomParameter;
-                object enlargeObj;
+                FileDetail fileDetail = (FileDetail)buttonClick.CustomParameter;
+                EnlargeViewModel enlargeViewModel;
                 // ElementAt(1) throws when PanelList has fewer than two entries, and the catch
                 // below logs it.
-                if (obj != null && PanelList.ElementAt(1) != null)
+                if (fileDetail != null && PanelList.ElementAt(1) != null)
                 {
-                       enlargeObj = GetViewModelObjects("EnlargeViewModel") as EnlargeViewModel;
-                        if (enlargeObj != null)
+                       enlargeViewModel = GetViewModelObjects("EnlargeViewModel") as EnlargeViewModel;
+                        if (enlargeViewModel != null)
                         {
-                            EnlargeViewModel obj2 = enlargeObj as EnlargeViewModel;
-                            Type type = enlargeObj.GetType();
-                            obj2.SourcePath = obj.FilePath;
-                            obj2.Title = obj.FileName;
+                            Type type = enlargeViewModel.GetType();
+                            enlargeViewModel.SourcePath = fileDetail.FilePath;
+                            enlargeViewModel.Title = fileDetail.FileName;
                             // The method is looked up by name at runtime. Renaming
                             // InitialiseRightSideView on EnlargeViewModel makes GetMethod return
                             // null and the call throw.
-                            type.GetMethod("InitialiseRightSideView").Invoke(enlargeObj, null);
+                            type.GetMethod("InitialiseRightSideView").Invoke(enlargeViewModel, null);
 
-                            enlargeObj = null;
-                            obj2 = null;
+                            enlargeViewModel = null;
                         }                     
                 }
 
@@ -271,17 +269,16 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             {
                 if (PanelList.ElementAt(1) != null)
                 {
-                    object enlargeObj = GetViewModelObjects("SlideshowViewModel") as SlideshowViewModel;
-                    if (enlargeObj != null)
+                    SlideshowViewModel slideshowViewModel = GetViewModelObjects("SlideshowViewModel") as SlideshowViewModel;
+                    if (slideshowViewModel != null)
                     {
-                        Type type = enlargeObj.GetType();
-                        SlideshowViewModel obj2 = enlargeObj as SlideshowViewModel;
+                        Type type = slideshowViewModel.GetType();
                         // The slideshow starts at the first file. An empty list throws here and is
                         // logged, so the slideshow is not opened.
-                        obj2.SourcePath = FilesList[0].FilePath;
+                        slideshowViewModel.SourcePath = FilesList[0].FilePath;
                         // As with enlarge, this depends on the method name on SlideshowViewModel
                         // staying InitialiseRightSideView.
-                        type.GetMethod("InitialiseRightSideView").Invoke(obj2, null);
+                        type.GetMethod("InitialiseRightSideView").Invoke(slideshowViewModel, null);
                         FlickrViewModel flickrobj = GetViewModelObjects("FlickrViewModel") as FlickrViewModel;
                         if (flickrobj != null)
                         {
@@ -296,8 +293,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                             flickrobj.SetRectangleWidth(width, false);
                             flickrobj = null;
                         }
-                        enlargeObj = null;
-                        obj2 = null;
+                        slideshowViewModel = null;
                     }
                 }
             }
