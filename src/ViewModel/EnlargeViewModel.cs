@@ -10,8 +10,6 @@ using System.Windows.Forms;
 using System.Windows.Media;
 using Evritra.SimpleTapAddOns.FlickrNS.Model;
 using Evritra.SimpleTapAddOns.FlickrNS.Command;
-using System.Collections.Generic;
-using System.Diagnostics;
 using Evritra.TVT.Core.Logging;
 using System.Net;
 using Microsoft.Win32;
