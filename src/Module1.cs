@@ -11,17 +11,17 @@ internal unsafe partial class Module1
   [FixedAddressValueType]
   internal static int uninitialized;
   [FixedAddressValueType]
-  internal static c.Progress.State vtableState;
+  internal static CrtImplementationDetails.Progress.State vtableState;
   [FixedAddressValueType]
   internal static bool isDefaultDomain;
   [FixedAddressValueType]
-  internal static c.Progress.State nativeState;
+  internal static CrtImplementationDetails.Progress.State nativeState;
   [FixedAddressValueType]
   internal static int initialized;
   [FixedAddressValueType]
-  internal static c.Progress.State processState;
+  internal static CrtImplementationDetails.Progress.State processState;
   [FixedAddressValueType]
-  internal static c.Progress.State appDomainState;
+  internal static CrtImplementationDetails.Progress.State appDomainState;
   [FixedAddressValueType]
   internal static uint __exit_list_size_app_domain;
   [FixedAddressValueType]
@@ -89,17 +89,17 @@ internal unsafe partial class Module1
   [SuppressUnmanagedCodeSecurity]
   [DllImport("msvcr100_clr0400.dll", EntryPoint = "??4exception@std@@QAEAAV01@ABV01@@Z", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
-  public static extern std.q* StringConstruct(std.q* p0, std.q* p1);
+  public static extern std.@string* StringConstruct(std.@string* p0, std.@string* p1);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("msvcr100_clr0400.dll", EntryPoint = "??1exception@std@@UAE@XZ", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
-  public static extern void StringDestroy(std.q* p0);
+  public static extern void StringDestroy(std.@string* p0);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("msvcr100_clr0400.dll", EntryPoint = "?what@exception@std@@UBEPBDXZ", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
-  public static extern sbyte* StringCStr(std.q* p0);
+  public static extern sbyte* StringCStr(std.@string* p0);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("msvcr100_clr0400.dll", EntryPoint = "??2@YAPAXI@Z", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
@@ -149,47 +149,47 @@ internal unsafe partial class Module1
   [SuppressUnmanagedCodeSecurity]
   [DllImport("msvcr100_clr0400.dll", EntryPoint = "??4exception@std@@QAEAAV01@ABV01@@Z", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
-  public static extern std.q* StringConstruct(std.q* p0);
+  public static extern std.@string* StringConstruct(std.@string* p0);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("msvcr100_clr0400.dll", EntryPoint = "??0exception@std@@QAE@ABQBD@Z", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
-  public static extern std.q* StringConstruct(std.q* p0, sbyte* p1);
+  public static extern std.@string* StringConstruct(std.@string* p0, sbyte* p1);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("msvcr100_clr0400.dll", EntryPoint = "??0exception@std@@QAE@ABV01@@Z", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
-  public static extern std.q* StringAssign(std.q* p0, std.q* p1);
+  public static extern std.@string* StringAssign(std.@string* p0, std.@string* p1);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("msvcr100_clr0400.dll", EntryPoint = "??0exception@std@@QAE@ABQBD@Z", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
-  public static extern std.q* StringAssign(std.q* p0, sbyte* p1);
+  public static extern std.@string* StringAssign(std.@string* p0, sbyte* p1);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("msvcr100_clr0400.dll", EntryPoint = "??4exception@std@@QAEAAV01@ABV01@@Z", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
-  public static extern std.q* StringAppend(std.q* p0, std.q* p1);
+  public static extern std.@string* StringAppend(std.@string* p0, std.@string* p1);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("MSVCP100.dll", EntryPoint = "?_Copy_s@?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@AAEAAV12@QBDI@Z", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
-  public static extern std.q* StringAppend(std.q* p0, sbyte* p1, uint p2);
+  public static extern std.@string* StringAppend(std.@string* p0, sbyte* p1, uint p2);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("MSVCP100.dll", EntryPoint = "??4?$basic_ios@GU?$char_traits@G@std@@@std@@QAEAAV01@ABV01@@Z", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
-  public static extern std.bd* WideStringAssign(std.bd* p0, char* p1);
+  public static extern std.wstring* WideStringAssign(std.wstring* p0, char* p1);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("MSVCP100.dll", EntryPoint = "?_Tidy@?$basic_ios@GU?$char_traits@G@std@@@std@@IAEXXZ", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
-  public static extern void WideStringDestroy(std.bd* p0);
+  public static extern void WideStringDestroy(std.wstring* p0);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("MSVCP100.dll", EntryPoint = "?_Init@?$basic_ios@GU?$char_traits@G@std@@@std@@IAEXABV?$basic_streambuf@GU?$char_traits@G@std@@@2@_N@Z", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
-  public static extern int WideStringCompare(std.bd* p0, char* p1);
+  public static extern int WideStringCompare(std.wstring* p0, char* p1);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("msvcr100_clr0400.dll", EntryPoint = "?what@exception@std@@UBEPBDXZ", CallingConvention = CallingConvention.ThisCall, SetLastError = true)]
@@ -200,7 +200,7 @@ internal unsafe partial class Module1
   [DllImport("msvcr100_clr0400.dll", EntryPoint = "?find@?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QBE_NPBD@Z", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
   [return: MarshalAs(UnmanagedType.U1)]
-  public static extern bool StringContains(std.q* p0, sbyte* p1);
+  public static extern bool StringContains(std.@string* p0, sbyte* p1);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("MSVCRT.dll", EntryPoint = "_wtoi", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
@@ -245,17 +245,17 @@ internal unsafe partial class Module1
   [SuppressUnmanagedCodeSecurity]
   [DllImport("msvcr100_clr0400.dll", EntryPoint = "??H?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QBEABV?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@1@PBD@Z", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
-  public static extern std.q* StringConcat(std.q* p0, sbyte* p1, std.q* p2);
+  public static extern std.@string* StringConcat(std.@string* p0, sbyte* p1, std.@string* p2);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("msvcr100_clr0400.dll", EntryPoint = "??H?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QBE?AV?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@1@ABV21@0@Z", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
-  public static extern std.q* StringConcat(std.q* p0, std.q* p1, std.q* p2);
+  public static extern std.@string* StringConcat(std.@string* p0, std.@string* p1, std.@string* p2);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("msvcr100_clr0400.dll", EntryPoint = "??H?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@std@@QBE?AV?$basic_string@DU?$char_traits@D@std@@V?$allocator@D@2@@1@ABV21@PBD@Z", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
   [MethodImpl(MethodImplOptions.Unmanaged)]
-  public static extern std.q* StringConcat(std.q* p0, std.q* p1, sbyte* p2);
+  public static extern std.@string* StringConcat(std.@string* p0, std.@string* p1, sbyte* p2);
 
   [SuppressUnmanagedCodeSecurity]
   [DllImport("KERNEL32.dll", EntryPoint = "lstrlenW", CallingConvention = CallingConvention.StdCall, SetLastError = true)]
@@ -371,41 +371,31 @@ internal unsafe partial class Module1
       hasDllMainReason = 0;
     else
       hasDllMainReason = 1;
-    if ((sbyte) hasDllMainReason == 0)
+    if (hasDllMainReason == 0)
       return true;
     int hasVcclritReason;
     if (__native_vcclrit_reason == uint.MaxValue)
       hasVcclritReason = 0;
     else
       hasVcclritReason = 1;
-    if ((sbyte) hasVcclritReason != 0)
+    if (hasVcclritReason != 0)
       return true;
-    int result;
     // 0 and 1 are DLL_PROCESS_DETACH and DLL_PROCESS_ATTACH. Initialization is refused while
     // inside either of those loader notifications.
-    if ((__native_dllmain_reason != 1 ? 0 : 1) == 0 && (__native_dllmain_reason != 0 ? 0 : 1) == 0)
-      result = 1;
-    else
-      result = 0;
-    return (sbyte) result != 0;
+    return (__native_dllmain_reason != 1 ? 0 : 1) == 0 && (__native_dllmain_reason != 0 ? 0 : 1) == 0;
   }
 
   internal static int KeepAliveCallback(void* cookie)
   {
-    GC.KeepAlive((object) int.MaxValue);
+    GC.KeepAlive(int.MaxValue);
     return 0;
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
   internal static bool ShouldInitializeNative()
   {
-    int result;
     // && binds tighter than ||, so the startup-state check applies only to the second alternative.
-    if (ho() && !cm || hp() && !co && __native_startup_state == 0)
-      result = 1;
-    else
-      result = 0;
-    return (sbyte) result != 0;
+    return HasPerProcess() && !processInitialized || HasNative() && !nativeInitialized && __native_startup_state == 0;
   }
 
   internal static void ResetInitialized()
@@ -425,34 +415,34 @@ internal unsafe partial class Module1
 
   internal static void ResetProcessState()
   {
-    processState = default(c.Progress.State);
+    processState = default(CrtImplementationDetails.Progress.State);
   }
 
   internal static void ResetNativeState()
   {
-    nativeState = default(c.Progress.State);
+    nativeState = default(CrtImplementationDetails.Progress.State);
   }
 
   internal static void ResetAppDomainState()
   {
-    appDomainState = default(c.Progress.State);
+    appDomainState = default(CrtImplementationDetails.Progress.State);
   }
 
   internal static void ResetVtableState()
   {
-    vtableState = default(c.Progress.State);
+    vtableState = default(CrtImplementationDetails.Progress.State);
   }
 
-  internal static void InitializeDefaultAppDomain(c.LanguageSupport* self)
+  internal static void InitializeDefaultAppDomain(CrtImplementationDetails.LanguageSupport* self)
   {
-    GcRootSetTarget((f*) self, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
-    hr();
+    GcRootSetTarget((gcroot*) self, "The C++ module failed to load while attempting to initialize the default appdomain.\n");
+    InitializeInDefaultAppDomain();
   }
 
   [DebuggerStepThrough]
-  internal static void RegisterUnloadEvents(c.LanguageSupport* self)
+  internal static void RegisterUnloadEvents(CrtImplementationDetails.LanguageSupport* self)
   {
-    GcRootSetTarget((f*) self, "The C++ module failed to load during registration for the unload events.\n");
+    GcRootSetTarget((gcroot*) self, "The C++ module failed to load during registration for the unload events.\n");
     RegisterModuleUninitializer(new EventHandler(Module1.OnDomainUnload));
   }
 
@@ -466,15 +456,15 @@ internal unsafe partial class Module1
     // The exit callbacks run before the flags are cleared. _cexit runs CRT termination without
     // ending the process.
     _exit_callback();
-    cm = false;
-    if (cs)
+    processInitialized = false;
+    if (nativeCrtStarted)
     {
       _cexit();
       // Resetting the startup state allows a later load to initialize again.
       __native_startup_state = default(__enative_startup_state);
-      cs = false;
+      nativeCrtStarted = false;
     }
-    co = false;
+    nativeInitialized = false;
     return 0;
   }
 
@@ -486,27 +476,28 @@ internal unsafe partial class Module1
     // done if initialization never completed.
     if (initialized == 0 || Interlocked.Exchange(ref uninitialized, 1) != 0)
       return;
-    // Exit callbacks run for every domain, but ij runs only for the last reference.
-    bool lastReference = Interlocked.Decrement(ref cp) == 0;
+    // Exit callbacks run for every domain, but CleanupLastReference runs only for the last
+    // reference.
+    bool lastReference = Interlocked.Decrement(ref moduleRefCount) == 0;
     _app_exit_callback();
     if (!lastReference)
       return;
-    ij();
+    CleanupLastReference();
   }
 
   [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
   [DebuggerStepThrough]
-  internal static void Cleanup(c.LanguageSupport* self, Exception innerException)
+  internal static void Cleanup(CrtImplementationDetails.LanguageSupport* self, Exception innerException)
   {
     // An exception thrown during cleanup is raised together with the original load failure instead
     // of hiding it.
     try
     {
-      bool lastReference = Interlocked.Decrement(ref cp) == 0;
+      bool lastReference = Interlocked.Decrement(ref moduleRefCount) == 0;
       RunAppExitCallbacks();
       if (!lastReference)
         return;
-      ij();
+      CleanupLastReference();
     }
     catch (Exception ex)
     {
@@ -514,13 +505,13 @@ internal unsafe partial class Module1
     }
     catch
     {
-      Module1.ThrowNestedModuleLoadException(innerException, (Exception) null);
+      Module1.ThrowNestedModuleLoadException(innerException, null);
     }
   }
 
   [ReliabilityContract(Consistency.WillNotCorruptState, Cer.Success)]
   [DebuggerStepThrough]
-  internal static void Initialize(c.LanguageSupport* self)
+  internal static void Initialize(CrtImplementationDetails.LanguageSupport* self)
   {
     bool referenced = false;
     RuntimeHelpers.PrepareConstrainedRegions();
@@ -528,59 +519,59 @@ internal unsafe partial class Module1
     {
       // Each stage stores its own failure message first, so the catch below reports the stage that
       // failed.
-      Module1.GcRootSetTarget((f*) self, "The C++ module failed to load.\n");
+      Module1.GcRootSetTarget((gcroot*) self, "The C++ module failed to load.\n");
       // The increment sits in a finally block of a constrained region, which a thread abort cannot
-      // interrupt. This keeps cp and referenced consistent, so Cleanup decrements only after a
-      // matching increment.
+      // interrupt. This keeps moduleRefCount and referenced consistent, so Cleanup decrements only
+      // after a matching increment.
       RuntimeHelpers.PrepareConstrainedRegions();
       try
       {
       }
       finally
       {
-        Interlocked.Increment(ref cp);
+        Interlocked.Increment(ref moduleRefCount);
         referenced = true;
       }
-      ig(self);
+      InitializeStages(self);
     }
     catch (Exception ex)
     {
       // Undoes the reference taken above before the load failure is raised.
       if (referenced)
         Module1.Cleanup(self, ex);
-      Module1.ThrowModuleLoadException(Module1.GcRootGetTarget((f*) self), ex);
+      Module1.ThrowModuleLoadException(Module1.GcRootGetTarget((gcroot*) self), ex);
     }
     catch
     {
       if (referenced)
-        Module1.Cleanup(self, (Exception) null);
-      Module1.ThrowModuleLoadException(Module1.GcRootGetTarget((f*) self), (Exception) null);
+        Module1.Cleanup(self, null);
+      Module1.ThrowModuleLoadException(Module1.GcRootGetTarget((gcroot*) self), null);
     }
   }
 
-  internal static c.LanguageSupport* LanguageSupportConstruct(c.LanguageSupport* self)
+  internal static CrtImplementationDetails.LanguageSupport* LanguageSupportConstruct(CrtImplementationDetails.LanguageSupport* self)
   {
-    GcRootConstruct((f*) self);
+    GcRootConstruct((gcroot*) self);
     return self;
   }
 
-  internal static void LanguageSupportDestroy(c.LanguageSupport* self)
+  internal static void LanguageSupportDestroy(CrtImplementationDetails.LanguageSupport* self)
   {
-    GcRootDestroy((f*) self);
+    GcRootDestroy((gcroot*) self);
   }
 
   [DebuggerStepThrough]
-  internal static f* GcRootConstruct(f* self)
+  internal static gcroot* GcRootConstruct(gcroot* self)
   {
     // The handle is created empty and its target is set later. It is kept in the first 4 bytes of
     // the root, which assumes 4-byte pointers.
-    IntPtr ptr = (IntPtr) GCHandle.Alloc((object) null);
+    IntPtr ptr = (IntPtr) GCHandle.Alloc(null);
     *(int*) self = (int) ptr.ToPointer();
     return self;
   }
 
   [DebuggerStepThrough]
-  internal static void GcRootDestroy(f* self)
+  internal static void GcRootDestroy(gcroot* self)
   {
     IntPtr intPtr = new IntPtr(*(int*) self);
     GCHandle gcHandle = (GCHandle) intPtr;
@@ -590,15 +581,15 @@ internal unsafe partial class Module1
   }
 
   [DebuggerStepThrough]
-  internal static f* GcRootSetTarget(f* self, string value)
+  internal static gcroot* GcRootSetTarget(gcroot* self, string value)
   {
     IntPtr intPtr = new IntPtr(*(int*) self);
     GCHandle gcHandle = (GCHandle) intPtr;
-    gcHandle.Target = (object) value;
+    gcHandle.Target = value;
     return self;
   }
 
-  internal static string GcRootGetTarget(f* self)
+  internal static string GcRootGetTarget(gcroot* self)
   {
     IntPtr intPtr = new IntPtr(*(int*) self);
     GCHandle gcHandle = (GCHandle) intPtr;
@@ -612,21 +603,16 @@ internal unsafe partial class Module1
     if (lockHandle != null)
     {
       IntPtr intPtr = new IntPtr(lockHandle);
-      return (ValueType) GCHandle.FromIntPtr(intPtr);
+      return GCHandle.FromIntPtr(intPtr);
     }
-    return (ValueType) null;
+    return null;
   }
 
   [DebuggerStepThrough]
   [return: MarshalAs(UnmanagedType.U1)]
   internal static bool IsLockInitialized()
   {
-    int result;
-    if (jc() == null)
-      result = 0;
-    else
-      result = 1;
-    return (sbyte) result != 0;
+    return GetLockObject() != null;
   }
 
   [DebuggerStepThrough]
@@ -638,7 +624,7 @@ internal unsafe partial class Module1
     {
       object lockObject = new object();
       lockHandle = (void*) 0;
-      jb(lockObject);
+      SetLockObject(lockObject);
       lockRefCount = 0;
     }
     lockRefCount = lockRefCount + 1;
@@ -653,7 +639,7 @@ internal unsafe partial class Module1
     // should pair Enter and Exit by these results.
     if (IsLockInitialized())
     {
-      Monitor.Enter(jc());
+      Monitor.Enter(GetLockObject());
       entered = true;
     }
     return entered;
@@ -666,7 +652,7 @@ internal unsafe partial class Module1
     bool exited = false;
     if (IsLockInitialized())
     {
-      Monitor.Exit(jc());
+      Monitor.Exit(GetLockObject());
       exited = true;
     }
     return exited;
@@ -683,27 +669,26 @@ internal unsafe partial class Module1
   [DebuggerStepThrough]
   internal static void ReleaseLock()
   {
-    // Only the release of the last reference calls jd.
+    // Only the release of the last reference calls DestroyLock.
     lockRefCount = lockRefCount - 1;
     if (lockRefCount != 0)
       return;
-    jd();
+    DestroyLock();
   }
 
   [DebuggerStepThrough]
   internal static int _initatexit_m()
   {
-    bool lockReady = true;
     int result = 0;
-    if (InitializeLock() == lockReady)
+    if (InitializeLock())
     {
-      // 128 bytes give room for 32 function pointers of 4 bytes each, which matches the size of
-      // 32. Begin and end start equal, so the list is empty.
+      // 128 bytes give room for 32 function pointers of 4 bytes each, which matches the list size
+      // of 32. Begin and end start equal, so the list is empty.
       IntPtr intPtr = Marshal.AllocHGlobal(128);
       // The list pointer is kept encoded and must pass through _decode_pointer before use.
-      Module1.dr = (delegate* <void>*) Module1._encode_pointer(intPtr.ToPointer());
-      Module1.ds = Module1.dr;
-      Module1.dq = 32U;
+      Module1.__onexitbegin_m = (delegate* <void>*) Module1._encode_pointer(intPtr.ToPointer());
+      Module1.__onexitend_m = Module1.__onexitbegin_m;
+      Module1.__exit_list_size_m = 32U;
       result = 1;
     }
     return result;
@@ -726,7 +711,7 @@ internal unsafe partial class Module1
   [DebuggerStepThrough]
   internal static ModuleHandle GetThisModuleHandle()
   {
-    return typeof (c.ThisModule).Module.ModuleHandle;
+    return typeof (CrtImplementationDetails.ThisModule).Module.ModuleHandle;
   }
 
   [DebuggerStepThrough]
@@ -744,20 +729,20 @@ internal unsafe partial class Module1
   /// <summary>
   /// Returns a buffer from NewArray that the caller must release.
   /// </summary>
-  internal static char* Utf8ToWide(CFlickr* self, sbyte* Old)
+  internal static char* Utf8ToWide(CFlickr* self, sbyte* utf8)
   {
-    sbyte* end = Old;
+    sbyte* end = utf8;
     while (*end != 0)
       ++end;
     // 65001 is the UTF-8 code page. The explicit byte length leaves out the terminator, so the
     // returned count covers only the characters.
-    int length = Module1.MultiByteToWideChar(65001U, 0U, Old, (int) (end - Old), (char*) null, 0);
+    int length = Module1.MultiByteToWideChar(65001U, 0U, utf8, (int) (end - utf8), null, 0);
     int count = length + 1;
     // Asks for (length + 1) * 2 bytes. When the element count exceeds int.MaxValue, the request is
     // pinned at uint.MaxValue so that doubling cannot wrap to a small size.
     char* wide = (char*) Module1.NewArray((uint) count <= 2147483647U ? (uint) (count << 1) : uint.MaxValue);
     // The second call fills exactly length characters, so the slot for the terminator stays free.
-    Module1.MultiByteToWideChar(65001U, 0U, Old, (int) (end - Old), wide, length);
+    Module1.MultiByteToWideChar(65001U, 0U, utf8, (int) (end - utf8), wide, length);
     // The terminator is written by hand because the conversion never includes it. For example, 6
     // bytes holding "héllo" give length 5, a 12-byte buffer, and the terminator at index 5. An
     // empty input gives a 2-byte buffer holding only the terminator.
@@ -775,7 +760,7 @@ internal unsafe partial class Module1
     if (userp == null)
       return uint.MaxValue;
     uint byteCount = size * nmemb;
-    Module1.StringAppend((std.q*) userp, (sbyte*) ptr, byteCount);
+    Module1.StringAppend((std.@string*) userp, (sbyte*) ptr, byteCount);
     // Returning the full byte count tells libcurl the whole chunk was consumed.
     return byteCount;
   }
@@ -798,7 +783,7 @@ internal unsafe partial class Module1
     Module1.delete((void*) *(int*) self);
   }
 
-  internal static std.ba* VectorBegin(std.bc* self, std.ba* result)
+  internal static std.vector_iterator* VectorBegin(std.vector* self, std.vector_iterator* result)
   {
     int first = *(int*) ((IntPtr) self + 12);
     *(int*) result = 0;
@@ -811,7 +796,7 @@ internal unsafe partial class Module1
     return result;
   }
 
-  internal static std.ba* VectorEnd(std.bc* self, std.ba* result)
+  internal static std.vector_iterator* VectorEnd(std.vector* self, std.vector_iterator* result)
   {
     int last = *(int*) ((IntPtr) self + 16);
     *(int*) result = 0;
@@ -823,7 +808,7 @@ internal unsafe partial class Module1
   }
 
   [return: MarshalAs(UnmanagedType.U1)]
-  internal static bool VectorAllocate(std.bc* self, uint _Capacity)
+  internal static bool VectorAllocate(std.vector* self, uint _Capacity)
   {
     *(int*) ((IntPtr) self + 12) = 0;
     *(int*) ((IntPtr) self + 16) = 0;
@@ -833,17 +818,17 @@ internal unsafe partial class Module1
       return false;
     // Above 1073741823 elements, capacity * 4 would not fit in 32 bits.
     if (_Capacity > 1073741823U)
-      Module1.kr();
+      Module1.ThrowLengthError();
     // +12 is the first element, +16 the last used element and +20 the end of storage. For example,
     // capacity 8 puts +20 32 bytes past storage.
-    GroupInfo** storage = Module1.kt((std.be*) ((IntPtr) self + 8), _Capacity);
+    GroupInfo** storage = Module1.AllocatorAllocate((std.allocator*) ((IntPtr) self + 8), _Capacity);
     *(int*) ((IntPtr) self + 12) = (int) storage;
     *(int*) ((IntPtr) self + 16) = (int) storage;
     *(int*) ((IntPtr) self + 20) = (int) _Capacity * 4 + (int) storage;
     return true;
   }
 
-  internal static void VectorFree(std.bc* self)
+  internal static void VectorFree(std.vector* self)
   {
     uint storage = (uint) *(int*) ((IntPtr) self + 12);
     if (storage != 0U)
@@ -853,7 +838,7 @@ internal unsafe partial class Module1
     *(int*) ((IntPtr) self + 20) = 0;
   }
 
-  internal static GroupInfo** VectorFill(std.bc* self, GroupInfo** _Ptr, uint _Count, GroupInfo** _Val)
+  internal static GroupInfo** VectorFill(std.vector* self, GroupInfo** _Ptr, uint _Count, GroupInfo** _Val)
   {
     uint remaining = _Count;
     GroupInfo** current = _Ptr;
@@ -872,12 +857,12 @@ internal unsafe partial class Module1
     return end;
   }
 
-  internal static void AllocatorDeallocate(std.be* self, GroupInfo** _Ptr, uint __unnamed001)
+  internal static void AllocatorDeallocate(std.allocator* self, GroupInfo** _Ptr, uint count)
   {
     Module1.delete((void*) _Ptr);
   }
 
-  internal static GroupInfo** VectorCopy(std.bc* self, GroupInfo** _First, GroupInfo** _Last, GroupInfo** _Ptr)
+  internal static GroupInfo** VectorCopy(std.vector* self, GroupInfo** _First, GroupInfo** _Last, GroupInfo** _Ptr)
   {
     // The byte difference is shifted right by 2 to count 4-byte elements. memmove_s tolerates
     // overlapping ranges.
@@ -901,7 +886,7 @@ internal unsafe partial class Module1
 
   internal static void RegisterAtExit()
   {
-    Module1._atexit_m((delegate* <void>) &la);
+    Module1._atexit_m((delegate* <void>) &AtExitCallback);
   }
 
   /// <summary>
@@ -1040,7 +1025,7 @@ internal unsafe partial class Module1
   /// </summary>
   internal static void ShrinkNode(XMLNode.XMLNodeDataTag* data)
   {
-    if (Module1.he <= 1)
+    if (Module1.memoryIncrement <= 1)
       return;
     // The order array holds 4 bytes per entry of all four kinds, so its size is the sum of the
     // counts at +4, +8, +12 and +16.
@@ -1066,6 +1051,6 @@ internal unsafe partial class Module1
 
   internal static void DeleteNodeData(XMLNode* self)
   {
-    Module1.lu(*(int*) self);
+    Module1.FreeNodeData(*(int*) self);
   }
 }
