@@ -736,7 +736,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
         /// <summary>
         /// Property Visiblility.
         /// </summary>
-        private Visibility m_IsVisiblility = Visibility.Hidden;
+        private Visibility m_Visibility = Visibility.Hidden;
 
         /// <summary>
         /// Gets or sets visibility
@@ -745,10 +745,10 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
         {
             // Starts Hidden. DoWork shows it while a command runs, and the completion handler
             // hides it again. The lower-case name is the binding path.
-            get { return m_IsVisiblility; }
+            get { return m_Visibility; }
             set
             {
-                m_IsVisiblility = value;
+                m_Visibility = value;
                 OnPropertyChanged("visibility");
             }
         }

@@ -274,7 +274,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             {
                 get
                 {
-                    return m_StartSlideShowCommand ?? (m_StartSlideShowCommand = new RelayCommand(param => this.StartSlideSlow()));
+                    return m_StartSlideShowCommand ?? (m_StartSlideShowCommand = new RelayCommand(param => this.StartSlideShow()));
                 }
             }
 
@@ -282,7 +282,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             {
                 get
                 {
-                    return m_PauseSlideShowCommand ?? (m_PauseSlideShowCommand = new RelayCommand(param => this.PauseSlideSlow()));
+                    return m_PauseSlideShowCommand ?? (m_PauseSlideShowCommand = new RelayCommand(param => this.PauseSlideShow()));
                 }
             }
         #endregion Command
@@ -296,7 +296,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             {
                 try
                 {
-                    PauseSlideSlow();
+                    PauseSlideShow();
                     // The argument must be a CommandParameter<object> whose CustomParameter is the
                     // image path. Any other type throws the cast exception and is only logged.
                     SourcePath = ((Evritra.SimpleTapAddOns.FlickrNS.Command.CommandParameter<object>)(args)).CustomParameter.ToString();
@@ -341,7 +341,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 }
             }
 
-            public void StartSlideSlow()
+            public void StartSlideShow()
             {
                 try
                 {
@@ -415,7 +415,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                 {
                     // The slideshow stops when it is left; the next InitialiseRightSideView starts
                     // it again.
-                    PauseSlideSlow();
+                    PauseSlideShow();
                     if (PanelList.ElementAt(1) != null)
                     {
                         // The instance is looked up by name and not taken from this, so the
@@ -486,7 +486,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
             /// Does nothing before the first SetTimer, so the Play and Pause buttons keep their
             /// state.
             /// </summary>
-            public void PauseSlideSlow()
+            public void PauseSlideShow()
             {
                 try
                 {
@@ -709,7 +709,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                     // shows item 4 and leaves setindex at 5.
                     if (setindex == count - 1)
                     {
-                          PauseSlideSlow();
+                          PauseSlideShow();
                     }
                     // The bound check skips the step when setindex is at or past Count. This
                     // happens after the last photo, or when the collection was cleared or swapped
@@ -721,7 +721,7 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.ViewModel
                             SourcePath = FileCollection[setindex].FilePath;
                             Selected_index = setindex;
                             // setindex always points at the next photo to show, one ahead of
-                            // Selected_index. SlideShow and StartSlideSlow rely on this when they
+                            // Selected_index. SlideShow and StartSlideShow rely on this when they
                             // resume.
                             setindex = setindex + 1;
 
