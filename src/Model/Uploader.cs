@@ -453,9 +453,8 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
                             UploadResult = sr.ReadToEnd();
                         }
 
-                        String xResult = UploadResult;
                         XmlDocument xDoc = new XmlDocument();
-                        xDoc.LoadXml(xResult);
+                        xDoc.LoadXml(UploadResult);
                         if (xDoc != null)
                         {
                             bool blnStatus = objApi.XmlStatus(xDoc);
