@@ -327,12 +327,12 @@ namespace Evritra.SimpleTapAddOns.FlickrNS.Model
                     objBuilder.AppendLine();
                     // The bytes are decoded with ISO-8859-1 so that the GetBytes call below gives
                     // back the same bytes.
-                    objBuilder.AppendLine(Encoding.GetEncoding(EncodingType).GetString(data, 0, data.Length));
+                    objBuilder.AppendLine(bodyEncoding.GetString(data, 0, data.Length));
                     // The photo part is the last one, so the closing boundary follows it directly.
                     objBuilder.AppendLine(EndBoundary);
 
                     // The body is stored in a field because GetReqCallback writes the same buffer.
-                    contents = Encoding.GetEncoding(EncodingType).GetBytes(objBuilder.ToString());
+                    contents = bodyEncoding.GetBytes(objBuilder.ToString());
 
                     // The method and the length must be set before GetRequestStream is called.
                     objRequest.Method = FormMethod;
